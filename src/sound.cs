@@ -1,0 +1,81 @@
+using UnityEngine;
+
+/// <summary>
+/// Survives scene loads; aa tracks the pending music: 0 menu in CAI, 1 battle elsewhere, 2 ending
+/// in END.
+/// </summary>
+public class sound : MonoBehaviour {
+    public AudioClip[] ksounds;
+    public AudioClip[] bsounds;
+    public AudioClip[] shenfu;
+    bool fanging;
+    bool fanging1;
+    int aa;
+    string yuan=string.Empty;
+	// Use this for initialization
+	void Start () {
+        DontDestroyOnLoad(this.gameObject);
+        // Default volumes are written once, only when "bei" is missing.
+        if (!PlayerPrefs.HasKey("bei"))
+        {
+            PlayerPrefs.SetFloat("bei", 0.5f);
+            PlayerPrefs.SetFloat("youxi",0.5f);
+        }
+        yuan = (Application.loadedLevelName).ToString();
+    }
+	
+	// Update is called once per frame
+	void Update () {
+        if (aa==0&&Application.loadedLevelName=="CAI")
+        {
+            // Each clip array must be non-empty, since Random.Range(0, 0) gives 0.
+            int am = Random.Range(0, ksounds.Length);
+            GetComponent<AudioSource>().clip = ksounds[am];
+           
+            GetComponent<AudioSource>().Play();
+            aa = 1;
+        }
+        else if (aa==1&&Application.loadedLevelName!="CAI"&&Application.loadedLevelName!="END")
+        {
+            int am = Random.Range(0, bsounds.Length);
+            GetComponent<AudioSource>().clip = bsounds[am];
+            GetComponent<AudioSource>().Play();
+            aa = 2;
+        }
+        else if (aa==2&&Application.loadedLevelName=="END")
+        {
+            // Either language's win text plays shenfu[0]; anything else plays the loss sting.
+            if (PlayerPrefs.GetString("jieju")=="胜利"|| PlayerPrefs.GetString("jieju") == "Win")
+            {
+               GetComponent<AudioSource>().PlayOneShot(shenfu[0]);
+            }
+            else
+            {
+               
+                GetComponent<AudioSource>().PlayOneShot(shenfu[1]);
+            }
+
+                int am = Random.Range(0, ksounds.Length);
+            GetComponent<AudioSource>().clip = ksounds[am];
+            GetComponent<AudioSource>().Play();
+            aa = 0;
+        }
+        else if(yuan!= Application.loadedLevelName)
+        {
+            // Realign aa when the scene changes so its music starts next frame.
+            if (Application.loadedLevelName == "CAI")
+            {
+                aa = 0;
+            }
+            else if (Application.loadedLevelName != "CAI" && Application.loadedLevelName != "END")
+            {
+                aa = 1;
+            }
+            else if (Application.loadedLevelName == "END")
+            {
+                aa = 2;
+            }
+            yuan = (Application.loadedLevelName).ToString();
+        }
+	}
+}
