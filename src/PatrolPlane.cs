@@ -35,7 +35,7 @@ public class PatrolPlane : MonoBehaviour {
             return;
         }
         // The active index must stay within 0 to 4, as in feixing.
-        GameObject.Find("shiyong").GetComponent<shiyong>().aa[GameObject.Find("shiyong").GetComponent<shiyong>().dangqian+10]++;
+        GameObject.Find("shiyong").GetComponent<shiyong>().KillCounts[GameObject.Find("shiyong").GetComponent<shiyong>().dangqian+10]++;
         if (PlayerPrefs.GetInt("language") == 0)
         {
             GameObject.Find("qinbao").GetComponent<Text>().text = zhong[GameObject.Find("shiyong").GetComponent<shiyong>().dangqian] + "干掉飞机。";

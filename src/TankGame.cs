@@ -3,5 +3,5 @@
 /// </summary>
 public static class TankGame{
 		public static int PlayerScore;
-		public static GameManager TankGameManager;
+		public static gameManager TankGameManager;
 }

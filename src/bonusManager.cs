@@ -719,7 +719,7 @@ public class bonusManager : MonoBehaviour
         switch (targetSide)
         {
             case baseManager.baseSide.captured:
-                if (targetReach == baseManager.baseType.land)
+                if (targetReach == baseManager.baseType.ground)
                 {
                     if (_level == 1)
                     {
@@ -753,7 +753,7 @@ public class bonusManager : MonoBehaviour
                 }
                 break;
             case baseManager.baseSide.enemy:
-                if (targetReach == baseManager.baseType.land)
+                if (targetReach == baseManager.baseType.ground)
                 {
                     if (_level == 1)
                     {
@@ -787,7 +787,7 @@ public class bonusManager : MonoBehaviour
                 }
                 break;
             case baseManager.baseSide.outlander:
-                if (targetReach == baseManager.baseType.land)
+                if (targetReach == baseManager.baseType.ground)
                 {
                     if (_level == 1)
                     {

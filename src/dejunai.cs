@@ -59,7 +59,7 @@ public void jieshou1(){
 		// for gunfire. At least five clips are needed.
 		GetComponent<AudioSource>().PlayOneShot(DeathSounds[Random.Range(0,4)]);
 // The kill counts even when the message below is skipped.
-GameObject.Find("shiyong").GetComponent<shiyong>().aa[GameObject.Find("shiyong").GetComponent<shiyong>().dangqian]+=1;
+GameObject.Find("shiyong").GetComponent<shiyong>().KillCounts[GameObject.Find("shiyong").GetComponent<shiyong>().dangqian]+=1;
 // The message is only replaced while the text colour is exactly white. A language other than 0 or
 // 1 leaves the text as it is but still starts shah.
 if (GameObject.Find("qinbao").GetComponent<Text>().color==Color.white) {
@@ -84,7 +84,7 @@ if (GameObject.Find("qinbao").GetComponent<Text>().color==Color.white) {
 		transform.GetComponent<CapsuleCollider>().enabled=false;
 		mubiao.GetComponent<dejunai>().Agent.Stop(); 
 		GetComponent<AudioSource>().PlayOneShot(DeathSounds[Random.Range(0,4)]);
-GameObject.Find("shiyong").GetComponent<shiyong>().aa[GameObject.Find("shiyong").GetComponent<shiyong>().dangqian]+=1;
+GameObject.Find("shiyong").GetComponent<shiyong>().KillCounts[GameObject.Find("shiyong").GetComponent<shiyong>().dangqian]+=1;
 if (GameObject.Find("qinbao").GetComponent<Text>().color==Color.white) {
 	if (PlayerPrefs.GetInt("language")==0) {
 	GameObject.Find("qinbao").GetComponent<Text>().text=zhong[GameObject.Find("shiyong").GetComponent<shiyong>().dangqian]+"干掉士兵。";
@@ -105,7 +105,7 @@ if (GameObject.Find("qinbao").GetComponent<Text>().color==Color.white) {
 		transform.parent.GetComponent<CapsuleCollider>().enabled=false;
 		Agent.Stop();
 		GetComponent<AudioSource>().PlayOneShot(DeathSounds[Random.Range(0,4)]);
-GameObject.Find("shiyong").GetComponent<shiyong>().aa[GameObject.Find("shiyong").GetComponent<shiyong>().dangqian]+=1;
+GameObject.Find("shiyong").GetComponent<shiyong>().KillCounts[GameObject.Find("shiyong").GetComponent<shiyong>().dangqian]+=1;
 if (GameObject.Find("qinbao").GetComponent<Text>().color==Color.white) {
 	if (PlayerPrefs.GetInt("language")==0) {
 	GameObject.Find("qinbao").GetComponent<Text>().text=zhong[GameObject.Find("shiyong").GetComponent<shiyong>().dangqian]+"干掉士兵。";
@@ -131,7 +131,7 @@ if (GameObject.Find("qinbao").GetComponent<Text>().color==Color.white) {
 		if (Mode==1) {
 		GameObject effect=Instantiate(shanshan[2],transform.position,transform.rotation);
 		Destroy(effect,3);
-GameObject.Find("shiyong").GetComponent<shiyong>().aa[GameObject.Find("shiyong").GetComponent<shiyong>().dangqian]+=1;
+GameObject.Find("shiyong").GetComponent<shiyong>().KillCounts[GameObject.Find("shiyong").GetComponent<shiyong>().dangqian]+=1;
 if (GameObject.Find("qinbao").GetComponent<Text>().color==Color.white) {
 	if (PlayerPrefs.GetInt("language")==0) {
 	GameObject.Find("qinbao").GetComponent<Text>().text=zhong[GameObject.Find("shiyong").GetComponent<shiyong>().dangqian]+"干掉士兵。";
@@ -145,7 +145,7 @@ if (GameObject.Find("qinbao").GetComponent<Text>().color==Color.white) {
 		}else if (Mode==3) {
 		GameObject effect=Instantiate(shanshan[2],transform.position,transform.rotation);
 		Destroy(effect,3);
-GameObject.Find("shiyong").GetComponent<shiyong>().aa[GameObject.Find("shiyong").GetComponent<shiyong>().dangqian]+=1;
+GameObject.Find("shiyong").GetComponent<shiyong>().KillCounts[GameObject.Find("shiyong").GetComponent<shiyong>().dangqian]+=1;
 if (GameObject.Find("qinbao").GetComponent<Text>().color==Color.white) {
 	if (PlayerPrefs.GetInt("language")==0) {
 	GameObject.Find("qinbao").GetComponent<Text>().text=zhong[GameObject.Find("shiyong").GetComponent<shiyong>().dangqian]+"干掉士兵。";

@@ -58,7 +58,7 @@ public class feixing : MonoBehaviour {
         {
             // Each kill adds to the slot ten places after the active member's index. The same
             // index picks the name below, so dangqian must stay within 0 to 4.
-            GameObject.Find("shiyong").GetComponent<shiyong>().aa[GameObject.Find("shiyong").GetComponent<shiyong>().dangqian+10]++;
+            GameObject.Find("shiyong").GetComponent<shiyong>().KillCounts[GameObject.Find("shiyong").GetComponent<shiyong>().dangqian+10]++;
             if(PlayerPrefs.GetInt("language") == 0)
             {
                 GameObject.Find("qinbao").GetComponent<Text>().text = zhong[GameObject.Find("shiyong").GetComponent<shiyong>().dangqian]+"干掉飞机。";
@@ -110,13 +110,13 @@ public class feixing : MonoBehaviour {
             transform.Translate(0, 0, 1 * speed);
             Crosshair.transform.position = transform.position;
             // A drop needs G released, a prefab, drops left on this plane, a base still tagged
-            // "judian", and haihuo below shangxian.
-            if (Input.GetKeyUp(KeyCode.G) && kongjun != null && kongshu>0 && GameObject.Find("judian"+guishu).tag=="judian" && GameObject.Find("judian" + guishu).GetComponent<zaobin>().haihuo< GameObject.Find("judian" + guishu).GetComponent<zaobin>().shangxian)
+            // "judian", and AliveCount below shangxian.
+            if (Input.GetKeyUp(KeyCode.G) && kongjun != null && kongshu>0 && GameObject.Find("judian"+guishu).tag=="judian" && GameObject.Find("judian" + guishu).GetComponent<zaobin>().AliveCount< GameObject.Find("judian" + guishu).GetComponent<zaobin>().shangxian)
             {
                 GameObject obj =  Instantiate(kongjun, transform.position-transform.up*20, transform.rotation);
                 obj.SetActive(true);
                 obj.GetComponent<luanjunkong>().guishu = guishu;
-                GameObject.Find("judian" + guishu).GetComponent<zaobin>().haihuo ++ ;
+                GameObject.Find("judian" + guishu).GetComponent<zaobin>().AliveCount ++ ;
                 kongshu --;
             }
             return;

@@ -170,7 +170,7 @@ public class gameManager : MonoBehaviour
 
         foreach (GameObject troop in _troopsInMove)
         {
-            if (troop.GetComponent<troopMover>().troopAlliance == troopMover.troopSide.captured)
+            if (troop.GetComponent<troopMover>().troopAlliance == troopMover.troopSide.player)
             {
                 playerTroopsInMove.Add(troop);
             }

@@ -125,7 +125,7 @@ public class globalTouchManager : MonoBehaviour
 
 
             else if (objectTapped.tag == "Base" && objectTapped.GetComponent<baseManager>().baseAlliance == baseManager.baseSide.captured
-                && selectedBase != null && selectedBase.GetComponent<baseManager>().baseAppliance == baseManager.baseType.terrestrial
+                && selectedBase != null && selectedBase.GetComponent<baseManager>().baseAppliance == baseManager.baseType.ground
                 && selectedBase != objectTapped)
             {
                 if (sceneGraph.checkPathBetweenBases(objectTapped, selectedBase) == true)
@@ -140,7 +140,7 @@ public class globalTouchManager : MonoBehaviour
             }
 
             else if (objectTapped.tag == "Base" && objectTapped.GetComponent<baseManager>().baseAlliance == baseManager.baseSide.captured
-               && selectedBase != null && selectedBase.GetComponent<baseManager>().baseAppliance == baseManager.baseType.terrestrial
+               && selectedBase != null && selectedBase.GetComponent<baseManager>().baseAppliance == baseManager.baseType.ground
                && selectedBase.GetComponent<baseManager>().baseAlliance == baseManager.baseSide.captured
                && selectedBase != objectTapped)
             {
@@ -153,7 +153,7 @@ public class globalTouchManager : MonoBehaviour
                 else { print("There is no way!"); deactiveSelection(); }
             }
             else if (objectTapped.tag == "Base" && objectTapped.GetComponent<baseManager>().baseAlliance == baseManager.baseSide.enemy
-               && selectedBase != null && selectedBase.GetComponent<baseManager>().baseAppliance == baseManager.baseType.terrestrial
+               && selectedBase != null && selectedBase.GetComponent<baseManager>().baseAppliance == baseManager.baseType.ground
                && selectedBase.GetComponent<baseManager>().baseAlliance == baseManager.baseSide.captured
                && selectedBase != objectTapped)
             {
@@ -168,7 +168,7 @@ public class globalTouchManager : MonoBehaviour
                 else { print("There is no way!"); deactiveSelection(); }
             }
             else if (objectTapped.tag == "Base" && objectTapped.GetComponent<baseManager>().baseAlliance == baseManager.baseSide.outlander
-               && selectedBase != null && selectedBase.GetComponent<baseManager>().baseAppliance == baseManager.baseType.terrestrial
+               && selectedBase != null && selectedBase.GetComponent<baseManager>().baseAppliance == baseManager.baseType.ground
                && selectedBase.GetComponent<baseManager>().baseAlliance == baseManager.baseSide.captured
                && selectedBase != objectTapped)
             {

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using AirStrikeKit;
-using For_Scenario_System;
 using SolvoVik;
 using UnityEngine;
 using UnityEngine.UI;
@@ -205,14 +204,14 @@ public class luanjunkong : MonoBehaviour
     public void siwei()
     {
         // The death flag guards against a second call (tank contact, leaving the map and other
-        // callers), so kill counts and the haihuo total drop only once.
+        // callers), so kill counts and the AliveCount total drop only once.
         if (death)
             return;
         death = true;
         // Credits the kill to the unit type at index dangqian; the zhong and ying name tables have
         // five entries, so dangqian must stay in 0..4.
-        GameObject.Find("shiyong").GetComponent<shiyong>().aa[GameObject.Find("shiyong").GetComponent<shiyong>().dangqian]++;
-        if (GameObject.Find("judian" + guishu).GetComponent<zaobin>().nawei == 1 && GameObject.Find("qinbao").GetComponent<Text>().color == Color.white)
+        GameObject.Find("shiyong").GetComponent<shiyong>().KillCounts[GameObject.Find("shiyong").GetComponent<shiyong>().dangqian]++;
+        if (GameObject.Find("judian" + guishu).GetComponent<zaobin>().UnitTypeIndex == 1 && GameObject.Find("qinbao").GetComponent<Text>().color == Color.white)
         {
             if (PlayerPrefs.GetInt("language") == 0)
             {
@@ -226,7 +225,7 @@ public class luanjunkong : MonoBehaviour
         }
 
         dalis = 0;
-        GameObject.Find("judian" + guishu).GetComponent<zaobin>().haihuo--;
+        GameObject.Find("judian" + guishu).GetComponent<zaobin>().AliveCount--;
         int aaa = Random.Range(1, 5);
         animator.SetFloat("Vertical", 0f);
         animator.SetBool("Fire1", false);
@@ -442,7 +441,7 @@ public class luanjunkong : MonoBehaviour
                 {
                     // A stronghold that this soldier's own unit type currently holds is no longer
                     // a destination unless den1 is 1.
-                    if (kaojin != null && kaojin.name.Contains("judian") && PlayerPrefs.GetInt("den1") != 1 && name.Contains(kaojin.GetComponent<zaobin>().shibin[kaojin.GetComponent<zaobin>().nawei].name))
+                    if (kaojin != null && kaojin.name.Contains("judian") && PlayerPrefs.GetInt("den1") != 1 && name.Contains(kaojin.GetComponent<zaobin>().shibin[kaojin.GetComponent<zaobin>().UnitTypeIndex].name))
                     {
                         kaojin = null;
                     }

@@ -19,7 +19,7 @@ public class move : MonoBehaviour
     private void OnDisable()
     {
         if (aa3[0] != null)
-            aa3[0].GetComponent<feixing>().cao = false;
+            aa3[0].GetComponent<feixing>().IsManual = false;
     }
 
 
@@ -36,7 +36,7 @@ public class move : MonoBehaviour
         }
         // Control is reclaimed every frame while this is enabled, pairing with the release in
         // OnDisable.
-        aa3[0].GetComponent<feixing>().cao = true;
+        aa3[0].GetComponent<feixing>().IsManual = true;
         if (Input.GetButtonUp("Fire2"))
         {
             // A three-element array gives a Text as the third element, which is passed to the

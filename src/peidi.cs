@@ -101,12 +101,12 @@ public class peidi : MonoBehaviour
                         {
                             // miaozhun is pointed at the opponent. Its yaw, compared with the
                             // plane's own yaw below, gives the aiming error.
-                            difei[i].GetComponent<feixing>().miaozhun.LookAt(youfei[ii].transform.position);
-                            youfei[ii].GetComponent<feixing>().miaozhun.LookAt(difei[i].transform.position);
+                            difei[i].GetComponent<feixing>().Crosshair.LookAt(youfei[ii].transform.position);
+                            youfei[ii].GetComponent<feixing>().Crosshair.LookAt(difei[i].transform.position);
                             // Fires only when the yaw difference is under 20 degrees and this
                             // plane's cao flag is off. The raw difference is used, so headings on
                             // either side of 0/360 (for example 355 and 5) count as 350 apart.
-                            if (Mathf.Abs(difei[i].GetComponent<feixing>().miaozhun.eulerAngles.y- difei[i].transform.eulerAngles.y) < 20 && !difei[i].GetComponent<feixing>().cao)//如果对准方向向正负20度
+                            if (Mathf.Abs(difei[i].GetComponent<feixing>().Crosshair.eulerAngles.y- difei[i].transform.eulerAngles.y) < 20 && !difei[i].GetComponent<feixing>().IsManual)//如果对准方向向正负20度
                             {
                                 // Weapon slots 1 and 2 are used for air-to-air; slot 0 is used for
                                 // ground attack below. Each plane's WeaponController needs at
@@ -115,7 +115,7 @@ public class peidi : MonoBehaviour
                                 difei[i].GetComponent<SolvoVik.WeaponController>().WeaponLists[2].Shoot();
 
                             }
-                            if (Mathf.Abs(youfei[ii].GetComponent<feixing>().miaozhun.eulerAngles.y - youfei[ii].transform.eulerAngles.y) < 20 )//如果对准方向向正负20度
+                            if (Mathf.Abs(youfei[ii].GetComponent<feixing>().Crosshair.eulerAngles.y - youfei[ii].transform.eulerAngles.y) < 20 )//如果对准方向向正负20度
                             {
                                 youfei[ii].GetComponent<SolvoVik.WeaponController>().WeaponLists[1].Shoot();
                                 youfei[ii].GetComponent<SolvoVik.WeaponController>().WeaponLists[2].Shoot();
@@ -130,16 +130,16 @@ public class peidi : MonoBehaviour
       // point can only be captured in a pass where no defender stood within 20 m of it.
       for (int i = 0; i < judian.Length; i++)
         {
-            // nawei on a point is its owner: 0 for the dijun side, 1 for the youjun side. A side
+            // UnitTypeIndex on a point is its owner: 0 for the dijun side, 1 for the youjun side. A side
             // with no units at all cannot guard its points.
-            if (judian[i].GetComponent<zaobin>().nawei == 0)
+            if (judian[i].GetComponent<zaobin>().UnitTypeIndex == 0)
             {
                 if (dijun.Length == 0)
                 {
                     judian[i].GetComponent<zaobin>().shou = false;
                 }
             }
-            else if (judian[i].GetComponent<zaobin>().nawei == 1)
+            else if (judian[i].GetComponent<zaobin>().UnitTypeIndex == 1)
             {
                 if (youjun.Length == 0)
                 {
@@ -151,7 +151,7 @@ public class peidi : MonoBehaviour
             aa1 = 0;
             for (int ii = 0; ii < youjun.Length; ii++)
             {
-                if (Vector3.Distance(youjun[ii].transform.position, judian[i].transform.position) > 20 && judian[i].GetComponent<zaobin>().nawei == 1)
+                if (Vector3.Distance(youjun[ii].transform.position, judian[i].transform.position) > 20 && judian[i].GetComponent<zaobin>().UnitTypeIndex == 1)
                 {
                     aa1 = aa1 + 1;
                     if (aa1 == (youjun.Length - 1 - 0))
@@ -163,7 +163,7 @@ public class peidi : MonoBehaviour
             aa1 = 0;
             for (int ii = 0; ii < dijun.Length; ii++)
             {
-                if (Vector3.Distance(dijun[ii].transform.position, judian[i].transform.position) > 20 && judian[i].GetComponent<zaobin>().nawei == 0)
+                if (Vector3.Distance(dijun[ii].transform.position, judian[i].transform.position) > 20 && judian[i].GetComponent<zaobin>().UnitTypeIndex == 0)
                 {
                     aa1 = aa1 + 1;
                     if (aa1 == (dijun.Length - 1 - 0))
@@ -245,7 +245,7 @@ public class peidi : MonoBehaviour
                 nawei = 0;
                 for (int ii = 0; ii < judian.Length; ii++)
                 {
-                    if (judian[ii].GetComponent<zaobin>().nawei == 0)
+                    if (judian[ii].GetComponent<zaobin>().UnitTypeIndex == 0)
                     {
                         if (Vector3.Distance(dijun[i].transform.position, judian[ii].transform.position) <= 20)
                         {
@@ -255,7 +255,7 @@ public class peidi : MonoBehaviour
                         }
 
                     }
-                    else if (judian[ii].GetComponent<zaobin>().nawei == 1)
+                    else if (judian[ii].GetComponent<zaobin>().UnitTypeIndex == 1)
                     {
                         if (Vector3.Distance(dijun[i].transform.position, judian[ii].transform.position) < 1000)
                         {
@@ -271,7 +271,7 @@ public class peidi : MonoBehaviour
                             // It flips owner and tag, plays a sound and posts a notice.
                             if (!judian[ii].GetComponent<zaobin>().shou)
                             {
-                                judian[ii].GetComponent<zaobin>().nawei = 0;
+                                judian[ii].GetComponent<zaobin>().UnitTypeIndex = 0;
                                 // The tag also changes with ownership ("judian" here, "dudian" for
                                 // the other side). Code that finds points by tag sees the change
                                 // at once.
@@ -343,7 +343,7 @@ public class peidi : MonoBehaviour
                 }
                 // Only points still owned by youjun are set as destinations. The check uses the
                 // owner after any capture made in this same pass.
-                if (judian[nawei].GetComponent<zaobin>().nawei == 1)
+                if (judian[nawei].GetComponent<zaobin>().UnitTypeIndex == 1)
                 {
                     if (zuixiao != 1000)
                     {
@@ -410,14 +410,14 @@ public class peidi : MonoBehaviour
                 nawei = 0;
                 for (int ii = 0; ii < judian.Length; ii++)
                 {
-                    if (judian[ii].GetComponent<zaobin>().nawei == 1)
+                    if (judian[ii].GetComponent<zaobin>().UnitTypeIndex == 1)
                     {
                         if (Vector3.Distance(youjun[i].transform.position, judian[ii].transform.position) <= 20)
                         {
                             judian[ii].GetComponent<zaobin>().shou = true;
                         }
                     }
-                    else if (judian[ii].GetComponent<zaobin>().nawei == 0)
+                    else if (judian[ii].GetComponent<zaobin>().UnitTypeIndex == 0)
                     {
                         if (Vector3.Distance(youjun[i].transform.position, judian[ii].transform.position) < 1000)
                         {
@@ -431,7 +431,7 @@ public class peidi : MonoBehaviour
                         {
                             if (!judian[ii].GetComponent<zaobin>().shou)
                             {
-                                judian[ii].GetComponent<zaobin>().nawei = 1;
+                                judian[ii].GetComponent<zaobin>().UnitTypeIndex = 1;
                                 // Points taken by youjun are tagged "dudian".
                                 judian[ii].tag = "dudian";
                                 GetComponent<AudioSource>().PlayOneShot(yinxiao[6]);
@@ -497,7 +497,7 @@ public class peidi : MonoBehaviour
                     }
                 }
 
-                if (judian[nawei].GetComponent<zaobin>().nawei == 0)
+                if (judian[nawei].GetComponent<zaobin>().UnitTypeIndex == 0)
                 {
                     if (zuixiao != 1000)
                     {
@@ -717,7 +717,7 @@ public class peidi : MonoBehaviour
         aa = 0;
         for (int i = 0; i < judian.Length; i++)
         {
-            if (judian[i].GetComponent<zaobin>().nawei == 1)
+            if (judian[i].GetComponent<zaobin>().UnitTypeIndex == 1)
             {
                 aa = aa + 1;
             }
@@ -759,7 +759,7 @@ public class peidi : MonoBehaviour
         aa = 0;
         for (int i = 0; i < judian.Length; i++)
         {
-            if (judian[i].GetComponent<zaobin>().nawei == 0)
+            if (judian[i].GetComponent<zaobin>().UnitTypeIndex == 0)
             {
                 aa = aa + 1;
             }
@@ -921,7 +921,7 @@ public class peidi : MonoBehaviour
             {
                 if (PlayerPrefs.GetInt("att2") == judian.Length - 1)
                 {
-                    if (judian[i].GetComponent<zaobin>().nawei == 1)
+                    if (judian[i].GetComponent<zaobin>().UnitTypeIndex == 1)
                     {
                         if (i != PlayerPrefs.GetInt("att2"))
                         {
@@ -994,7 +994,7 @@ public class peidi : MonoBehaviour
                 }
                 else
                 {
-                    if (judian[i].GetComponent<zaobin>().nawei == 1)
+                    if (judian[i].GetComponent<zaobin>().UnitTypeIndex == 1)
                     {
                         if (i > PlayerPrefs.GetInt("att2"))
                         {
@@ -1090,7 +1090,7 @@ public class peidi : MonoBehaviour
             {
                 if (PlayerPrefs.GetInt("den2") == judian.Length - 1)
                 {
-                    if (judian[i].GetComponent<zaobin>().nawei == 0)
+                    if (judian[i].GetComponent<zaobin>().UnitTypeIndex == 0)
                     {
                         if (i != PlayerPrefs.GetInt("den2"))
                         {
@@ -1162,7 +1162,7 @@ public class peidi : MonoBehaviour
                 }
                 else
                 {
-                    if (judian[i].GetComponent<zaobin>().nawei == 0)
+                    if (judian[i].GetComponent<zaobin>().UnitTypeIndex == 0)
                     {
                         if (i > PlayerPrefs.GetInt("den2"))
                         {
@@ -1438,7 +1438,7 @@ public class peidi : MonoBehaviour
                         // dongxi[0] holds the Tank and TankAI, and dongxi[1] is the camera target.
                         // cao on qianjin marks the unit as player-driven until release.
                         diqian[ii].GetComponent<qianjin>().dongxi[0].GetComponent<TankAI>().enabled = false;
-                        diqian[ii].GetComponent<qianjin>().cao = true;
+                        diqian[ii].GetComponent<qianjin>().ManualControl = true;
                         kanqian.GetComponent<TankController>().TargetTank = diqian[ii].GetComponent<qianjin>().dongxi[0].GetComponent<Tank>();
                         kanqian.GetComponent<TankCamera>().Target = diqian[ii].GetComponent<qianjin>().dongxi[1];
                         huan3 = false;
@@ -1453,7 +1453,7 @@ public class peidi : MonoBehaviour
                 {
                     // Release reaches qianjin through the tank's parent, so the Tank object must
                     // stay a child of the object that holds qianjin.
-                    kanqian.GetComponent<TankController>().TargetTank.gameObject.transform.parent.GetComponent<qianjin>().cao = false;
+                    kanqian.GetComponent<TankController>().TargetTank.gameObject.transform.parent.GetComponent<qianjin>().ManualControl = false;
                     kanqian.GetComponent<TankController>().TargetTank.GetComponent<TankAI>().enabled = true;
                     kanqian.GetComponent<TankCamera>().Target = null;
                     kanqian.GetComponent<TankController>().TargetTank = null;

@@ -19,7 +19,7 @@ public class troopAudioManager : MonoBehaviour {
 	}
 	
 	void Start () { 
-		if (gameObject.GetComponent<troopMover>().troopAlliance == troopMover.troopType.friend) {
+		if (gameObject.GetComponent<troopMover>().troopAlliance == troopMover.troopSide.player) {
 			// Friendly units taunt once about 35% of the time; otherwise they loop their engine
 			// sound at full volume.
 			if(Random.value > 0.65f)
