@@ -604,7 +604,7 @@ public class baseManager : MonoBehaviour
 	/// where the path's fromNodeID equals the start and its toNodeID equals the end. If no path
 	/// matches, the result is null.
 	/// </summary>
-	Transform getPath(GameObject _end, GameObject _start)
+	public Transform getPath(GameObject _end, GameObject _start)
 	{
 		int toID = _start.GetComponent<baseManager>().nodeID;
 		int fromID = _end.GetComponent<baseManager>().nodeID;
