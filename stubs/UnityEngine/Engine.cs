@@ -38,6 +38,16 @@ namespace UnityEngine
             activeScene = "";
             pendingScene = null;
             fixedAccumulator = 0;
+            // As entering play mode does, the scripts' static fields start from their initial values.
+            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+                if (a.GetName().Name == "Assembly-CSharp")
+                    foreach (Type t in a.GetTypes())
+                    {
+                        if (t.ContainsGenericParameters) continue;
+                        foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                            if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+                        t.TypeInitializer?.Invoke(null, null);
+                    }
         }
 
         internal static void Register(GameObject go)
@@ -88,7 +98,7 @@ namespace UnityEngine
             foreach (Component c in go.components.ToArray())
             {
                 if (c.destroyed) continue;
-                c.EngineEnable();
+                if (!(c is Behaviour beh) || beh.enabledValue) c.EngineEnable();
                 if (c is MonoBehaviour b)
                 {
                     if (!b.awoken) { b.awoken = true; Send(b, "Awake"); }
@@ -100,11 +110,14 @@ namespace UnityEngine
         static void Sleep(GameObject go)
         {
             foreach (Component c in go.components.ToArray())
+            {
+                c.EngineDisable();
                 if (c is MonoBehaviour b)
                 {
                     StopCoroutines(b, null);
                     if (b.enableSent) { b.enableSent = false; Send(b, "OnDisable"); }
                 }
+            }
         }
 
         internal static void ActiveChanged(GameObject go, bool before)
@@ -131,7 +144,8 @@ namespace UnityEngine
         {
             GameObject go = c.gameObject;
             if (!Live(go) || !go.activeInHierarchy) return;
-            c.EngineEnable();
+            go.awakened = true;
+            if (!(c is Behaviour beh) || beh.enabledValue) c.EngineEnable();
             if (c is MonoBehaviour b)
             {
                 b.awoken = true;
@@ -142,7 +156,9 @@ namespace UnityEngine
 
         internal static void EnabledChanged(Behaviour beh)
         {
-            if (!(beh is MonoBehaviour b) || !Live(b.gameObject) || !b.gameObject.activeInHierarchy || !b.awoken) return;
+            if (!Live(beh.gameObject) || !beh.gameObject.activeInHierarchy || !beh.gameObject.awakened) return;
+            if (beh.enabledValue) beh.EngineEnable(); else beh.EngineDisable();
+            if (!(beh is MonoBehaviour b) || !b.awoken) return;
             if (b.enabledValue && !b.enableSent) { b.enableSent = true; Send(b, "OnEnable"); }
             else if (!b.enabledValue && b.enableSent) { b.enableSent = false; Send(b, "OnDisable"); }
         }

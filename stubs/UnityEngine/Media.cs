@@ -41,7 +41,8 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip c) { PlayedOneShots.Add(c); }
         public void PlayOneShot(AudioClip c, float volumeScale) { PlayedOneShots.Add(c); }
 
-        internal override void EngineEnable() { if (playOnAwake && clip != null && enabled && !playing) Play(); }
+        internal override void EngineEnable() { if (playOnAwake && clip != null) Play(); }
+        internal override void EngineDisable() { playing = false; }
     }
 
     public struct AnimatorStateInfo

@@ -51,13 +51,14 @@ namespace UnityEngine
             (T)Engine.Clone(original, position, rotation, parent);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Clone(original, null, null, parent);
 
-        public static T FindObjectOfType<T>() where T : Object
+        public static T[] FindObjectsOfType<T>() where T : Object
         {
+            List<T> list = new List<T>();
             foreach (GameObject go in Engine.SceneObjects())
                 if (go.activeInHierarchy)
                     foreach (Component c in go.components)
-                        if (c is T t) return t;
-            return null;
+                        if (c is T t && !c.destroyed) list.Add(t);
+            return list.ToArray();
         }
     }
 
@@ -175,6 +176,7 @@ namespace UnityEngine
 
         // Host hooks for stand-in components (audio plays on awake and the like).
         internal virtual void EngineEnable() { }
+        internal virtual void EngineDisable() { }
     }
 
     public class Behaviour : Component
