@@ -89,7 +89,7 @@ public class EpisodeSelectionManager : MonoBehaviour {
 
 		if (_time > 1)
 		{
-			time = string.Format("{0:00} : {1:00}", min + "'", secondsString + "''");
+			time = string.Format("{0:00} : {1:00}", min.ToString("00") + "'", secondsString + "''");
 
 		}
 		else
