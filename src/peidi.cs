@@ -915,8 +915,13 @@ public class peidi : MonoBehaviour
                 return;
             }
             // J steps the attack order to the next youjun-owned point with a higher index than
-            // "att2". From the last index it starts again from the lowest index that is not the
-            // current one. If no point qualifies, "att2" is left unchanged.
+            // "att2". From the last index, or with no youjun-owned point above "att2", it starts
+            // again from the lowest index that is not the current one. If no point qualifies,
+            // "att2" is left unchanged.
+            if (System.Array.FindLastIndex(judian, j => j.GetComponent<zaobin>().UnitTypeIndex == 1) <= PlayerPrefs.GetInt("att2"))
+            {
+                PlayerPrefs.SetInt("att2", judian.Length - 1);
+            }
             for (int i = 0; i < judian.Length; i++)
             {
                 if (PlayerPrefs.GetInt("att2") == judian.Length - 1)
@@ -1086,6 +1091,10 @@ public class peidi : MonoBehaviour
             }
             // K steps the defend order the same way through points the dijun side owns, using
             // "den2".
+            if (System.Array.FindLastIndex(judian, j => j.GetComponent<zaobin>().UnitTypeIndex == 0) <= PlayerPrefs.GetInt("den2"))
+            {
+                PlayerPrefs.SetInt("den2", judian.Length - 1);
+            }
             for (int i = 0; i < judian.Length; i++)
             {
                 if (PlayerPrefs.GetInt("den2") == judian.Length - 1)
@@ -1139,7 +1148,7 @@ public class peidi : MonoBehaviour
                                 }
                                 else if (PlayerPrefs.GetInt("language") == 1)
                                 {
-                                    aa5 = "Gain east place.";
+                                    aa5 = "east place.";
                                 }
                             }
                             else if (i == 4)
@@ -1208,7 +1217,7 @@ public class peidi : MonoBehaviour
                                 }
                                 else if (PlayerPrefs.GetInt("language") == 1)
                                 {
-                                    aa5 = "Gain east place.";
+                                    aa5 = "east place.";
                                 }
                             }
                             else if (i == 4)
