@@ -147,14 +147,14 @@ public class peidi : MonoBehaviour
                 }
             }
             // aa1 counts the owning side's soldiers that are more than 20 m from this point.
-            // Reaching Length (none of them near) clears the guard flag.
+            // Reaching Length-1 clears the guard flag.
             aa1 = 0;
             for (int ii = 0; ii < youjun.Length; ii++)
             {
                 if (Vector3.Distance(youjun[ii].transform.position, judian[i].transform.position) > 20 && judian[i].GetComponent<zaobin>().UnitTypeIndex == 1)
                 {
                     aa1 = aa1 + 1;
-                    if (aa1 == youjun.Length)
+                    if (aa1 == (youjun.Length - 1 - 0))
                     {
                         judian[i].GetComponent<zaobin>().shou = false;
                     }
@@ -166,7 +166,7 @@ public class peidi : MonoBehaviour
                 if (Vector3.Distance(dijun[ii].transform.position, judian[i].transform.position) > 20 && judian[i].GetComponent<zaobin>().UnitTypeIndex == 0)
                 {
                     aa1 = aa1 + 1;
-                    if (aa1 == dijun.Length)
+                    if (aa1 == (dijun.Length - 1 - 0))
                     {
                         judian[i].GetComponent<zaobin>().shou = false;
                     }
@@ -915,13 +915,8 @@ public class peidi : MonoBehaviour
                 return;
             }
             // J steps the attack order to the next youjun-owned point with a higher index than
-            // "att2". From the last index, or with no youjun-owned point above "att2", it starts
-            // again from the lowest index that is not the current one. If no point qualifies,
-            // "att2" is left unchanged.
-            if (System.Array.FindLastIndex(judian, j => j.GetComponent<zaobin>().UnitTypeIndex == 1) <= PlayerPrefs.GetInt("att2"))
-            {
-                PlayerPrefs.SetInt("att2", judian.Length - 1);
-            }
+            // "att2". From the last index it starts again from the lowest index that is not the
+            // current one. If no point qualifies, "att2" is left unchanged.
             for (int i = 0; i < judian.Length; i++)
             {
                 if (PlayerPrefs.GetInt("att2") == judian.Length - 1)
@@ -1091,10 +1086,6 @@ public class peidi : MonoBehaviour
             }
             // K steps the defend order the same way through points the dijun side owns, using
             // "den2".
-            if (System.Array.FindLastIndex(judian, j => j.GetComponent<zaobin>().UnitTypeIndex == 0) <= PlayerPrefs.GetInt("den2"))
-            {
-                PlayerPrefs.SetInt("den2", judian.Length - 1);
-            }
             for (int i = 0; i < judian.Length; i++)
             {
                 if (PlayerPrefs.GetInt("den2") == judian.Length - 1)

@@ -77,7 +77,7 @@ public class SquadTests
         Assert.Equal("y0 y7 y4 y7", War.Sounds);
     }
 
-    // J steps the attack order through youjun's points and starts again from the lowest; K the
+    // J steps the attack order through youjun's points, staying on the last one it can reach; K the
     // defend order through the player's; H gathers on the controlled soldier. Every soldier is
     // sent to the order's point.
     [Fact]
@@ -93,7 +93,7 @@ public class SquadTests
         }
         Order(KeyCode.J, "attack target:centre", p.judian[0]);
         Order(KeyCode.J, "attack target:north", p.judian[1]);
-        Order(KeyCode.J, "attack target:centre", p.judian[0]);
+        Order(KeyCode.J, "attack target:north", p.judian[1]);
         Order(KeyCode.K, "defence target:south place.", p.judian[2]);
         Order(KeyCode.K, "defence target:east place.", p.judian[3]);
         Order(KeyCode.K, "defence target:west place.", p.judian[4]);

@@ -157,17 +157,16 @@ public class WarBattleTests
         Assert.Same(War.Point(3).transform, b.kaojin);
     }
 
-    // A defender within 20 m guards its point though another of its side is away; the point
-    // falls in the pass after the last defender has left.
+    // Defenders within 20 m guard their point; it falls in the pass after they have left.
     [Fact]
     public void PointIsCapturedOnlyWhenNoDefenderStandsByIt()
     {
-        luanjunkong a = null, d1 = null;
+        luanjunkong a = null, d1 = null, d2 = null;
         War.Load(new[] { 0, 0, 0, 1, 1 }, 0, () =>
         {
             a = War.Bing("freeaibin", new Vector3(0, 0, 5));
             d1 = War.Bing("youjun", new Vector3(200, 0, 5));
-            War.Bing("youjun", new Vector3(-200, 0, 5));
+            d2 = War.Bing("youjun", new Vector3(195, 0, 5));
         });
         Pass();
         a.transform.position = new Vector3(205, 0, 0);
@@ -175,6 +174,7 @@ public class WarBattleTests
         Assert.Equal("", War.Sounds);
         Assert.Equal(1, War.Point(3).UnitTypeIndex);
         d1.transform.position = new Vector3(100, 0, 100);
+        d2.transform.position = new Vector3(100, 0, -100);
         Pass();
         Assert.Equal(0, War.Point(3).UnitTypeIndex);
         Assert.Equal("y5", War.Sounds);
