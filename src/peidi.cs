@@ -1139,7 +1139,7 @@ public class peidi : MonoBehaviour
                                 }
                                 else if (PlayerPrefs.GetInt("language") == 1)
                                 {
-                                    aa5 = "Gain east place.";
+                                    aa5 = "east place.";
                                 }
                             }
                             else if (i == 4)
@@ -1208,7 +1208,7 @@ public class peidi : MonoBehaviour
                                 }
                                 else if (PlayerPrefs.GetInt("language") == 1)
                                 {
-                                    aa5 = "Gain east place.";
+                                    aa5 = "east place.";
                                 }
                             }
                             else if (i == 4)
