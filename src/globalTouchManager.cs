@@ -139,7 +139,7 @@ public class globalTouchManager : MonoBehaviour
                 else { print("There is no way!"); deactiveSelection(); }
             }
 
-            else if (objectTapped.tag == "Base" && objectTapped.GetComponent<baseManager>().baseAlliance == baseManager.baseSide.captured
+            else if (objectTapped.tag == "Base" && objectTapped.GetComponent<baseManager>().baseAlliance == baseManager.baseSide.neutral
                && selectedBase != null && selectedBase.GetComponent<baseManager>().baseAppliance == baseManager.baseType.ground
                && selectedBase.GetComponent<baseManager>().baseAlliance == baseManager.baseSide.captured
                && selectedBase != objectTapped)
@@ -190,7 +190,7 @@ public class globalTouchManager : MonoBehaviour
                 yield return new WaitForSeconds(0.02f);
                 deactiveSelection();
             }
-            else if (objectTapped.tag == "Base" && objectTapped.GetComponent<baseManager>().baseAlliance == baseManager.baseSide.captured
+            else if (objectTapped.tag == "Base" && objectTapped.GetComponent<baseManager>().baseAlliance == baseManager.baseSide.neutral
                 && selectedBase != null && selectedBase.GetComponent<baseManager>().baseAppliance == baseManager.baseType.aerial
                 && selectedBase.GetComponent<baseManager>().baseAlliance == baseManager.baseSide.captured
                 && selectedBase != objectTapped)
