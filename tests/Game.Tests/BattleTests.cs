@@ -206,6 +206,21 @@ public class BattleTests
         Assert.Equal("LOSE", gameManager.winOrLose);
     }
 
+    // A wave sends half (rounded down) from each enemy or outlander base with more than one unit;
+    // aerial troops fly straight at speed 2.
+    [Fact]
+    public void WaveRules()
+    {
+        baseManager[] b = BattleScene.Load(1, null, (Side.captured, Kind.ground, 50, -4, new[] { 2 }),
+            (Side.enemy, Kind.ground, 1, 0, new[] { 1 }), (Side.outlander, Kind.aerial, 9, 4, new int[0]));
+        Host.Run(8.1f);
+        troopMover t = Assert.Single(BattleScene.Troops(""));
+        Assert.StartsWith("OutlanderAerialTroop_", t.name);
+        Assert.Equal((4, 2f, troopMover.troopSide.outlander), (t.troopPower, t.speed, t.troopAlliance));
+        Assert.Null(t.pathToFollow);
+        Assert.Equal((5, 1), (b[2].baseCurrentPopulation, b[1].baseCurrentPopulation));
+    }
+
     // Job 11: taking the last enemy base wins; the clock shows mm : ss; the play time is added up.
     [Fact]
     public void TakingTheLastEnemyBaseWins()
