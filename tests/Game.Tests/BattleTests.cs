@@ -221,7 +221,7 @@ public class BattleTests
         Assert.Equal((5, 1), (b[2].baseCurrentPopulation, b[1].baseCurrentPopulation));
     }
 
-    // Job 11: taking the last enemy base wins; the clock shows mm : ss; the play time is added up.
+    // Job 11: taking the last enemy base wins; the play time is added to PlayerPrefs.
     [Fact]
     public void TakingTheLastEnemyBaseWins()
     {
