@@ -75,7 +75,9 @@ public class sound : MonoBehaviour {
             {
                 aa = 2;
             }
-            yuan = (Application.loadedLevelName).ToString();
         }
+        // yuan follows the scene every frame, so the realign runs only in a scene's first frame
+        // when no music started there; otherwise the music and the sting would play twice.
+        yuan = (Application.loadedLevelName).ToString();
 	}
 }
