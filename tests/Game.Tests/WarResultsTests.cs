@@ -175,7 +175,8 @@ public class WarResultsTests
     }
 
     // Each death counts once, in the active craft's place (craft 3 here) of its unit type's block:
-    // soldiers 0, tanks 5, planes 10, ships 15, submarines 20; a death of our own craft counts nothing.
+    // soldiers 0, tanks 5, planes 10, ships 15, submarines 20; our submarine (diqian) counts nothing.
+    // Every kill comes twice in one frame, as two charges set off by two soldiers pressing Y.
     [Fact]
     public void EachKillCountsOnceInItsUnitTypeSlot()
     {
