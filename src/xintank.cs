@@ -66,10 +66,6 @@ public class xintank : MonoBehaviour {
 	}
 	
 	public void Die(){
-		// Two charges going off in one frame both reach a tank that is not yet gone; it dies and
-		// counts once.
-		if(death)
-			return;
 		
 		if(paozhong==0){
 			// The kill slot is dangqian plus 5 for tanks, 15 for ships and 20 for submarines, so

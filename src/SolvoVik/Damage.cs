@@ -10,8 +10,8 @@ namespace SolvoVik{
 		public float Radius = 10f;
 		
 		/// <summary>
-		/// Shows Effect here, kills every enemy tank (tag "youtank") with an xintank within Radius,
-		/// and removes the charge.
+		/// Shows Effect here, takes all life from every enemy tank (tag "youtank") with an xintank
+		/// within Radius, so it dies (Die()) once in its next Update, and removes the charge.
 		/// </summary>
 		public void Active(){
 			if(Effect != null){
@@ -22,7 +22,7 @@ namespace SolvoVik{
 			for(int i = 0; i < tanks.Length; i++){
 				xintank tank = tanks[i].GetComponent<xintank>();
 				if(tank != null && Vector3.Distance(tanks[i].transform.position, transform.position) <= Radius){
-					tank.Die();
+					tank.life = 0;
 				}
 			}
 			Destroy(gameObject);
