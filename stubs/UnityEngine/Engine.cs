@@ -127,7 +127,7 @@ namespace UnityEngine
             if (before == now) return;
             foreach (Transform t in go.transform.SelfAndDescendants())
             {
-                if (t.gameObject.destroyed || !t.gameObject.activeSelf) continue;
+                if (t.gameObject.destroyed || (t != go.transform && !t.gameObject.activeSelf)) continue;
                 if (now && t.gameObject.activeInHierarchy) Wake(t.gameObject);
                 else if (!now) Sleep(t.gameObject);
             }
