@@ -118,6 +118,11 @@ public class VehicleTests : System.IDisposable
         Assert.Single(dropped);
         Assert.Equal(1, dropped[0].guishu);
         Assert.Equal(2, GameObject.Find("judian1").GetComponent<zaobin>().AliveCount);
+
+        // Leaving the view hands the plane back to its own flight.
+        Host.PressKey(KeyCode.Alpha5);
+        Assert.False(plane.IsManual);
+        Assert.Null(v[1].transform.parent);
     }
 
     [Fact]
