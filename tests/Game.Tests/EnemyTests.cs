@@ -36,7 +36,6 @@ public class EnemyTests : System.IDisposable
         x.paozhong = kind;
         x.waypoints = waypoints;
         x.exploio = new[] { Host.MarkPrefab(new GameObject("boom")), new GameObject("smoke") };
-        x.exploio[1].SetActive(false);
         GameObject track = new GameObject("track");
         track.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
         x.trackAnimation = track.AddComponent<TankTrackAnimation>();

@@ -110,6 +110,11 @@ public class VehicleTests : System.IDisposable
         Host.SetButton("Fire2", false); Host.Step();
         Assert.Equal(1, Bullets());
         Assert.Equal("9", v[1].GetComponent<move>().aa3[2].GetComponent<Text>().text);
+        // Held Fire1 fires slots 1 and 2 at their 0.5 s interval.
+        Host.SetButton("Fire1", true);
+        Host.Run(1);
+        Host.SetButton("Fire1", false);
+        Assert.Equal(new[] { 9, 8, 8 }, plane.GetComponent<WeaponController>().WeaponLists.Select(l => l.Ammo));
 
         // One drop per plane.
         Host.PressKey(KeyCode.G);
