@@ -25,7 +25,6 @@ namespace UnityEngine
         internal static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
         internal static List<GameObject> deferred;
         internal static string activeScene = "", pendingScene;
-        static long nextOrder;
         static float fixedAccumulator;
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 
@@ -63,7 +62,6 @@ namespace UnityEngine
 
         internal static void Register(GameObject go)
         {
-            go.order = nextOrder++;
             objects.Add(go);
             deferred?.Add(go);
         }
@@ -332,7 +330,7 @@ namespace UnityEngine
                 bool engineType = t.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly) continue;
                     if (!engineType && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     f.SetValue(to, MapValue(f.GetValue(from), map));
                 }

@@ -69,7 +69,6 @@ namespace UnityEngine
         [NonSerialized] internal bool isPrefab;
         [NonSerialized] internal bool keptOnLoad;
         [NonSerialized] internal bool awakened;
-        [NonSerialized] internal long order;
         public string tag = "Untagged";
         public int layer;
 
@@ -197,7 +196,7 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        [NonSerialized] internal bool awoken, started, enableSent, startQueued;
+        [NonSerialized] internal bool awoken, started, enableSent;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         public Coroutine StartCoroutine(string methodName)
