@@ -50,7 +50,10 @@ public class levelLoaderManager : MonoBehaviour {
 				// bonusMaterials is indexed by ID-1.
 				bonusCells[0].GetComponent<Renderer>().material = bonusMaterials[(int)levelBonusesText.x-1]; 
 				bonusCells[0].transform.position = new Vector3(0f, bonusCells[0].transform.position.y, bonusCells[0].transform.position.z);
-			} 
+			} else {
+				// Slot 0 emptied in the market: hidden like slots 1 and 2, as its help (ID 0) throws.
+				bonusCells[0].SetActive(false);
+			}
 			if(levelBonusesText.y != 0) {
 				bonusCells[1].GetComponent<Renderer>().material = bonusMaterials[(int)levelBonusesText.y-1];
 				bonusCells[0].transform.position = new Vector3(-1.25f, bonusCells[0].transform.position.y, bonusCells[0].transform.position.z);
