@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Reflection.Emit;
 
 namespace UnityEngine
 {
@@ -46,8 +47,18 @@ namespace UnityEngine
                         if (t.ContainsGenericParameters) continue;
                         foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                             if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-                        t.TypeInitializer?.Invoke(null, null);
+                        if (t.TypeInitializer != null) RunAgain(t.TypeInitializer);
                     }
+        }
+
+        // Reflection runs a type initializer once per process; a call from emitted code runs it again.
+        static void RunAgain(ConstructorInfo cctor)
+        {
+            DynamicMethod dm = new DynamicMethod("cctor", null, Type.EmptyTypes, cctor.Module, true);
+            ILGenerator il = dm.GetILGenerator();
+            il.Emit(OpCodes.Call, cctor);
+            il.Emit(OpCodes.Ret);
+            dm.Invoke(null, null);
         }
 
         internal static void Register(GameObject go)
