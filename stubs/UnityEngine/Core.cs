@@ -17,11 +17,9 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1;
-        public static int frameCount { get; internal set; }
         internal static float levelLoadTime;
         public static float timeSinceLevelLoad => time - levelLoadTime;
     }
@@ -39,11 +37,9 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public static class Input
@@ -73,7 +69,6 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int b) => !mouse[b] && lastMouse[b];
         public static float GetAxis(string name) => axes.TryGetValue(name, out float v) ? v : 0;
         public static bool GetButton(string name) => buttons.Contains(name);
-        public static bool GetButtonDown(string name) => buttons.Contains(name) && !lastButtons.Contains(name);
         public static bool GetButtonUp(string name) => !buttons.Contains(name) && lastButtons.Contains(name);
 
         internal static void NextFrame()
@@ -175,7 +170,7 @@ namespace UnityEngine
             GUI.Reset();
             AudioListener.volume = 1;
             AudioListener.pause = false;
-            Time.time = 0; Time.deltaTime = 0; Time.timeScale = 1; Time.frameCount = 0; Time.levelLoadTime = 0;
+            Time.time = 0; Time.deltaTime = 0; Time.timeScale = 1; Time.levelLoadTime = 0;
             Time.realtimeSinceStartup = 0;
             Screen.SetResolution(1280, 720, false);
             Random.InitState(0);

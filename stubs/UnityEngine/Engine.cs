@@ -427,8 +427,6 @@ namespace UnityEngine
         internal static void Frame(float dt)
         {
             Input.NextFrame();
-            Time.frameCount++;
-            Time.unscaledDeltaTime = dt;
             Time.realtimeSinceStartup += dt;
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;

@@ -37,7 +37,6 @@ namespace UnityEngine
             obj.destroyAt = obj.destroyAt < 0 ? at : Math.Min(obj.destroyAt, at);
             Engine.destroyQueue.Add(obj);
         }
-        public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object obj)
         {
             GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
@@ -97,7 +96,6 @@ namespace UnityEngine
         {
             foreach (Transform t in transform.SelfAndDescendants()) t.gameObject.SetActive(state);
         }
-        public bool CompareTag(string t) => tag == t;
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type)
@@ -155,7 +153,6 @@ namespace UnityEngine
             GameObject[] all = FindGameObjectsWithTag(tag);
             return all.Length > 0 ? all[0] : null;
         }
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
     }
 
     public class Component : Object
@@ -171,7 +168,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>() => owner.GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => owner.GetComponentsInChildren<T>(includeInactive);
-        public bool CompareTag(string t) => owner.tag == t;
 
         // Host hooks for stand-in components (audio plays on awake and the like).
         internal virtual void EngineEnable() { }
@@ -191,7 +187,6 @@ namespace UnityEngine
                 Engine.EnabledChanged(this);
             }
         }
-        public bool isActiveAndEnabled => enabledValue && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -204,9 +199,6 @@ namespace UnityEngine
             MethodInfo m = Engine.FindMethod(GetType(), methodName, 0);
             return m == null ? null : Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, null));
         }
-        public void StopCoroutine(Coroutine c) { if (c != null) c.done = true; }
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, routine); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
         public static void print(object message) { Debug.Log(message); }
     }
 
@@ -281,7 +273,6 @@ namespace UnityEngine
             set { localRotation = parentValue == null ? value.Safe : Quaternion.Inverse(parentValue.rotation) * value.Safe; }
         }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
         public Vector3 lossyScale => parentValue == null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale);
 
         public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
@@ -291,7 +282,6 @@ namespace UnityEngine
         public Vector3 TransformPoint(Vector3 p) => localToWorldMatrix.MultiplyPoint3x4(p);
         public Vector3 InverseTransformPoint(Vector3 p) => worldToLocalMatrix.MultiplyPoint3x4(p);
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
         public void Translate(Vector3 t) { Translate(t, Space.Self); }
         public void Translate(Vector3 t, Space relativeTo) { position += relativeTo == Space.Self ? TransformDirection(t) : t; }

@@ -7,7 +7,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
 
         public virtual Bounds bounds
         {
@@ -109,7 +108,6 @@ namespace UnityEngine
         public float distance { get; internal set; }
         public Collider collider { get; internal set; }
         public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody rigidbody => collider != null ? collider.GetComponent<Rigidbody>() : null;
     }
 
     public static class Physics
@@ -144,7 +142,6 @@ namespace UnityEngine
     {
         public Vector3 velocity;
         public bool isKinematic;
-        public bool useGravity = true;
     }
 
     public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
@@ -167,8 +164,6 @@ namespace UnityEngine
         public float orthographicSize = 5;
         public float fieldOfView = 60;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000;
-        public float depth;
 
         public static Camera main
         {

@@ -16,7 +16,6 @@ namespace UnityEngine
             float t = fadeTime <= 0 ? 1 : Mathf.Clamp01((now - fadeStart) / fadeTime);
             return Mathf.Lerp(fromAlpha, toAlpha, t);
         }
-        public void SetAlpha(float a) { fromAlpha = toAlpha = a; fadeTime = 0; }
     }
 }
 
