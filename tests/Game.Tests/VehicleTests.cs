@@ -240,29 +240,4 @@ public class VehicleTests : System.IDisposable
         Assert.True(v[1].activeSelf);
         Assert.False(v[0].activeSelf);
     }
-
-    // Job 20's air part: peidi's pass pairs opposing planes within 100 and fires slots 1 and 2 of
-    // each that aims within 20 degrees, but not the enemy-side plane the player flies.
-    [Fact]
-    public void PeidiPassMakesOpposingPlanesInRangeAndAimFire()
-    {
-        feixing aimed = null, flown = null, away = null, friend = null, far = null;
-        Host.RegisterScene("GAME1", () =>
-        {
-            War();
-            aimed = Plane("difei", new Vector3(0, 50, 0), 0);
-            flown = Plane("difei", new Vector3(0, 50, -10), 0);
-            flown.IsManual = true;
-            away = Plane("difei", new Vector3(10, 50, 0), 90);
-            far = Plane("difei", new Vector3(0, 50, -200), 0);
-            friend = Plane("youfei", new Vector3(0, 50, 50), 180);
-        });
-        Host.LoadScene("GAME1");
-        Host.Run(0.6f);
-        Assert.Equal(new[] { 9, 9 }, new[] { 1, 2 }.Select(i => aimed.GetComponent<WeaponController>().WeaponLists[i].Ammo));
-        Assert.Equal(9, friend.GetComponent<WeaponController>().WeaponLists[1].Ammo);
-        foreach (feixing f in new[] { flown, away, far })
-            Assert.All(f.GetComponent<WeaponController>().WeaponLists, l => Assert.Equal(10, l.Ammo));
-        Assert.Equal(4, Bullets());
-    }
 }

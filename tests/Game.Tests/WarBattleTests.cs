@@ -181,17 +181,19 @@ public class WarBattleTests
     }
 
     // Planes within 100 m fire their air-to-air slots (1, 2) at each other unless flown by the
-    // player, and slot 0 at an enemy unit under them; a plane with nothing near holds fire.
+    // player or aimed more than 20 degrees off, and slot 0 at an enemy unit under them; a plane
+    // with nothing near holds fire (job 20, issue 6).
     [Fact]
     public void PlanesFireAtPlanesInRangeAndAtUnitsBelow()
     {
-        GameObject f1 = null, f2 = null, manual = null, far = null;
+        GameObject f1 = null, f2 = null, manual = null, far = null, away = null;
         War.Load(new[] { 0, 0, 0, 1, 1 }, 0, () =>
         {
             f1 = War.Fei("difei", new Vector3(0, 60, 100), 0);
             f2 = War.Fei("youfei", new Vector3(0, 60, 160), 180);
             manual = War.Fei("difei", new Vector3(0, 60, 150), 0);
             far = War.Fei("youfei", new Vector3(0, 60, -300), 0);
+            away = War.Fei("difei", new Vector3(10, 60, 100), 90);
             War.Bing("youjun", new Vector3(0, 0, 95));
         });
         manual.GetComponentInChildren<feixing>().IsManual = true;
@@ -201,6 +203,7 @@ public class WarBattleTests
         Assert.Equal("0,1,1", Fired(f2));
         Assert.Equal("0,0,0", Fired(manual));
         Assert.Equal("0,0,0", Fired(far));
+        Assert.Equal("1,0,0", Fired(away));
     }
 
     // Job 21: point 0 fills to its cap of 5 soldiers of its owner's type, 2 planes and 4 tanks.
