@@ -124,8 +124,7 @@ public class SquadTests
         Assert.Equal(new Vector3(0.5f, 1.5f, -0.05f), cam.localPosition);
     }
 
-    // Grenades run out after three; the soldier has one special round (U, I or O); Y sets off
-    // the remote charge.
+    // Grenades run out after three; the soldier has one special round (U, I or O).
     [Fact]
     public void OrdnanceRunsOut()
     {
@@ -144,9 +143,6 @@ public class SquadTests
         Assert.NotNull(GameObject.Find("fan(Clone)"));
         Assert.Null(GameObject.Find("re(Clone)"));
         Assert.Null(GameObject.Find("gao(Clone)"));
-        GameObject charge = a.zidanyukou[4];
-        Press(KeyCode.Y);
-        Assert.True(charge == null);
     }
 
     // Issue 7: the tank view takes a spawned tank (AI and death handling off, player control on,

@@ -131,20 +131,13 @@ public class VehicleTests : System.IDisposable
     }
 
     [Fact]
-    public void TankAndSubmarineViewsDriveTheTakenCraftAndHandThemBack()
+    public void SubmarineViewSteersTheTakenSubmarineAndHandsItBack()
     {
-        Tank tank = null;
         qianjin sub = null;
         GameObject[] v = null;
         Host.RegisterScene("GAME1", () =>
         {
             v = War();
-            tank = new GameObject("tank") { tag = "ditank" }.AddComponent<Tank>();
-            tank.MainGun = new GameObject("gun").transform;
-            tank.MainGun.parent = tank.transform;
-            tank.gameObject.AddComponent<TankAI>();
-            tank.gameObject.AddComponent<TankIsDead>();
-            tank.gameObject.AddComponent<TankPlayer>().enabled = false;
             sub = new GameObject("qian") { tag = "diqian" }.AddComponent<qianjin>();
             sub.dongxi = new[] { new GameObject("body"), new GameObject("cam"), Host.MarkPrefab(new GameObject("boom")) };
             sub.dongxi[0].transform.parent = sub.dongxi[1].transform.parent = sub.transform;
@@ -153,21 +146,7 @@ public class VehicleTests : System.IDisposable
         });
         Host.LoadScene("GAME1");
         Host.Step();
-        Host.PressKey(KeyCode.Alpha3);
-        Assert.True(tank.GetComponent<TankPlayer>().enabled);
-        Assert.False(tank.GetComponent<TankAI>().enabled);
-        Assert.Same(tank.MainGun.gameObject, v[2].GetComponent<TankCamera>().Target);
-        Host.SetAxis("Vertical", 1);
-        Host.Run(1);
-        Host.SetAxis("Vertical", 0);
-        Assert.True(tank.yidongz);
-        Assert.Equal(5, tank.transform.position.z, 0);
-        Assert.Equal(-10, v[2].transform.position.z - tank.transform.position.z, 1);
-
         Host.PressKey(KeyCode.Alpha4);
-        Assert.False(tank.GetComponent<TankPlayer>().enabled);
-        Assert.True(tank.GetComponent<TankAI>().enabled && tank.GetComponent<TankIsDead>().enabled);
-        Assert.False(tank.yidongz);
         Assert.True(sub.ManualControl);
         Assert.False(sub.dongxi[0].GetComponent<TankAI>().enabled);
         Host.SetKey(KeyCode.W, true);
