@@ -14,6 +14,7 @@ namespace UnityEngine
         internal IEnumerator routine;
         internal object waitingOn;
         internal float resumeAt;
+        internal long yieldedIn;
         internal bool done;
     }
 
@@ -26,6 +27,7 @@ namespace UnityEngine
         internal static List<GameObject> deferred;
         internal static string activeScene = "", pendingScene;
         static float fixedAccumulator;
+        static long frame;
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 
         internal static void Reset()
@@ -239,6 +241,7 @@ namespace UnityEngine
             if (y is IEnumerator e) y = StartCoroutine(c.owner, e);
             c.waitingOn = y;
             if (y is WaitForSeconds w) c.resumeAt = Time.time + w.seconds;
+            c.yieldedIn = frame;
         }
 
         internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine)
@@ -257,7 +260,7 @@ namespace UnityEngine
                 object w = c.waitingOn;
                 bool ready;
                 if (w is WaitForEndOfFrame) ready = endOfFrame;
-                else if (endOfFrame) ready = false;
+                else if (endOfFrame || c.yieldedIn == frame) ready = false;
                 else if (w is WaitForSeconds) ready = Time.time >= c.resumeAt;
                 else if (w is Coroutine inner) ready = inner.done;
                 else ready = true;
@@ -426,6 +429,7 @@ namespace UnityEngine
 
         internal static void Frame(float dt)
         {
+            frame++;
             Input.NextFrame();
             Time.realtimeSinceStartup += dt;
             Time.deltaTime = dt * Time.timeScale;
