@@ -1,7 +1,8 @@
 // The host's part, as the player of a Unity build does it: builds the start scenes in code, loads
 // the one named on the command line and runs frames, driven by commands on standard input:
 //   tap NAME | key KEYCODE | wait SECONDS | quit
-// After each command it prints the active scene and the texts that show.
+// After each command it prints the active scene and the texts that show; a wait also prints them
+// after each second in which they changed.
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -18,7 +19,7 @@ static class Program
         Host.RegisterScene("Loading", BuildLoadingScreen);
         Host.LoadScene(args.Length > 0 ? args[0] : "menu-c#");
         Host.Step(Frame);
-        Print();
+        Console.Write(shown = Shown());
         string line;
         while ((line = Console.ReadLine()) != null)
         {
@@ -28,20 +29,34 @@ static class Program
             {
                 case "tap": Host.Tap(arg); break;
                 case "key": Host.PressKey(Enum.Parse<KeyCode>(arg)); break;
-                case "wait": Host.Run(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture), Frame); break;
+                case "wait": Wait(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
                 case "quit": return;
                 case "": continue;
                 default: Console.WriteLine("unknown command: " + words[0]); continue;
             }
-            Print();
+            Console.Write(shown = Shown());
         }
     }
 
-    static void Print()
+    static string shown = "";
+
+    static void Wait(float seconds)
     {
-        Console.WriteLine("scene: " + SceneManager.GetActiveScene().name);
-        foreach (TextMesh t in UnityEngine.Object.FindObjectsOfType<TextMesh>()) Console.WriteLine("  " + t.name + ": " + t.text);
-        foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>()) Console.WriteLine("  " + t.name + ": " + t.text);
+        for (; seconds > 1; seconds -= 1)
+        {
+            Host.Run(1, Frame);
+            string now = Shown();
+            if (now != shown) Console.Write(shown = now);
+        }
+        Host.Run(seconds, Frame);
+    }
+
+    static string Shown()
+    {
+        string s = "scene: " + SceneManager.GetActiveScene().name + "\n";
+        foreach (TextMesh t in UnityEngine.Object.FindObjectsOfType<TextMesh>()) s += "  " + t.name + ": " + t.text + "\n";
+        foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>()) s += "  " + t.name + ": " + t.text + "\n";
+        return s;
     }
 
     // The strategy game's main menu, seen from above by an orthographic camera.
