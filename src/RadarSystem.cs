@@ -18,7 +18,7 @@ public class RadarSystem : MonoBehaviour
 
     void OnGUI()
     {
-        if (!enabled || Player == null || EnemyMark == null)
+        if (Player == null || EnemyMark == null)
         {
             return;
         }
