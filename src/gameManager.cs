@@ -123,14 +123,6 @@ public class gameManager : MonoBehaviour
 
         }
 
-        else {
-
-            // After the finish this keeps moving gameFinishTime forward each frame, so the clock
-            // shown keeps counting.
-            gameFinishTime = Time.timeSinceLevelLoad;
-        
-        }
-
 
         runGameClock();
         // Started every frame; the save flag makes all but one call per 10 seconds return at once.

@@ -28,19 +28,11 @@ public class marketManager : MonoBehaviour {
 	public AudioClip buySfx;
 	void Awake(){
 		Screen.sleepTimeout = SleepTimeout.NeverSleep;
-		// On the very first run only the purchase flags are written; money and level keep their
-		// static values and isBonusParchased stays unallocated.
+		// On the very first run the purchase flags are written first; every run then reads them
+		// with the saved money and level.
 		if(PlayerPrefs.HasKey("firstRun")){
 			//this is second run
 			print("continue game from past run...");
-			//check bonus purchases
-			isBonusParchased = new int[totalBonuses];
-			for( int i=0; i <totalBonuses; i++){
-				isBonusParchased[i] = PlayerPrefs.GetInt("bonus_"+i+"_is_purchased");
-			}
-			
-			totalMoney = PlayerPrefs.GetInt("userMoney");
-			playerLevel = PlayerPrefs.GetInt("rankIndex");
 		}
 		else{
 			PlayerPrefs.SetInt("firstRun", 1);
@@ -50,6 +42,14 @@ public class marketManager : MonoBehaviour {
 			}
 			print("Market's First Run. init succesfull ;)");
 		}
+		//check bonus purchases
+		isBonusParchased = new int[totalBonuses];
+		for( int i=0; i <totalBonuses; i++){
+			isBonusParchased[i] = PlayerPrefs.GetInt("bonus_"+i+"_is_purchased");
+		}
+		
+		totalMoney = PlayerPrefs.GetInt("userMoney");
+		playerLevel = PlayerPrefs.GetInt("rankIndex");
 		buyButton.GetComponent<Renderer>().material = buyButtonMaterials[0];
 		tickIcon.GetComponent<Renderer>().material.color = new Color (1,1,1,0);
 	}

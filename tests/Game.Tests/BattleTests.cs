@@ -221,7 +221,8 @@ public class BattleTests
         Assert.Equal((5, 1), (b[2].baseCurrentPopulation, b[1].baseCurrentPopulation));
     }
 
-    // Job 11: taking the last enemy base wins; the play time is added to PlayerPrefs.
+    // Job 11: taking the last enemy base wins; the clock holds at the finish; the play time is
+    // added to PlayerPrefs.
     [Fact]
     public void TakingTheLastEnemyBaseWins()
     {
@@ -237,7 +238,10 @@ public class BattleTests
         Assert.True(gameManager.GameIsFinished);
         Assert.Equal("WIN", gameManager.winOrLose);
         Assert.True(winPlane.isActiveToSlideIn);
+        float finish = gameManager.gameFinishTime;
+        string shown = GameObject.Find("clock").GetComponent<TextMesh>().text;
         Host.Run(5);
+        Assert.Equal((finish, shown), (gameManager.gameFinishTime, GameObject.Find("clock").GetComponent<TextMesh>().text));
         Assert.InRange(PlayerPrefs.GetFloat("totalGameplayTime"), 109.9f, 110.2f);
     }
 

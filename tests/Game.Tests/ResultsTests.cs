@@ -93,8 +93,8 @@ public class ResultsTests
         Assert.Equal("You Win", Text("winLoseText"));
         Assert.Equal("40", Text("unitDestroyedText"));
         Assert.Equal("3", Text("baseConqueredText"));
-        Assert.Equal("00 : 02", Text("battleDuration"));
-        Assert.Equal(2f, PlayerPrefs.GetFloat("userRecord_Level_3_Campaign_1"));
+        Assert.Equal("00 : 01", Text("battleDuration"));
+        Assert.Equal(1f, PlayerPrefs.GetFloat("userRecord_Level_3_Campaign_1"));
         Assert.True(GameObject.Find("goldBadge").activeSelf);
         Assert.Equal(4, PlayerPrefs.GetInt("playerLevelForCampaign_1"));
         int money = PlayerPrefs.GetInt("userMoney"), xp = PlayerPrefs.GetInt("userExperience");

@@ -8,7 +8,6 @@ public class ShopTests
     {
         Host.Reset();
         Host.RegisterScene("market-c#", Build);
-        PlayerPrefs.SetInt("firstRun", 1);
     }
 
     // The shop seen by a camera at z -10: the texts, _buyButton, the box icon, and the holder whose icon i
@@ -54,7 +53,7 @@ public class ShopTests
 
     static string Text(string name) => GameObject.Find(name).GetComponent<TextMesh>().text;
 
-    // Job 6: the list opens on item 1; a drag at the right edge snaps it to item 0; two up arrows centre
+    // Job 6: the first visit shows the saved money and level; the list opens on item 1; a drag at the right edge snaps it to item 0; two up arrows centre
     // item 2 and show it; _buyButton buys it and it shows as owned.
     [Fact]
     public void ShopScrollsShowsAndBuys()
@@ -63,6 +62,7 @@ public class ShopTests
         PlayerPrefs.SetInt("rankIndex", 1);
         Host.LoadScene("market-c#");
         Host.Run(0.1f);
+        Assert.Equal("Available Money: $1000\nPlayer Level: 1", Text("moneyText"));
         Assert.Equal("Spy V.2", Text("nameText"));
         Host.SetTouches(new Touch { position = new Vector2(1200, 300), deltaPosition = new Vector2(0, -15), phase = TouchPhase.Moved });
         Host.Step();
