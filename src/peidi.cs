@@ -147,14 +147,14 @@ public class peidi : MonoBehaviour
                 }
             }
             // aa1 counts the owning side's soldiers that are more than 20 m from this point.
-            // Reaching Length-1 clears the guard flag.
+            // When all of them are that far away the guard flag clears.
             aa1 = 0;
             for (int ii = 0; ii < youjun.Length; ii++)
             {
                 if (Vector3.Distance(youjun[ii].transform.position, judian[i].transform.position) > 20 && judian[i].GetComponent<zaobin>().UnitTypeIndex == 1)
                 {
                     aa1 = aa1 + 1;
-                    if (aa1 == (youjun.Length - 1 - 0))
+                    if (aa1 == youjun.Length)
                     {
                         judian[i].GetComponent<zaobin>().shou = false;
                     }
@@ -166,7 +166,7 @@ public class peidi : MonoBehaviour
                 if (Vector3.Distance(dijun[ii].transform.position, judian[i].transform.position) > 20 && judian[i].GetComponent<zaobin>().UnitTypeIndex == 0)
                 {
                     aa1 = aa1 + 1;
-                    if (aa1 == (dijun.Length - 1 - 0))
+                    if (aa1 == dijun.Length)
                     {
                         judian[i].GetComponent<zaobin>().shou = false;
                     }

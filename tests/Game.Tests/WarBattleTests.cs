@@ -157,7 +157,8 @@ public class WarBattleTests
         Assert.Same(War.Point(3).transform, b.kaojin);
     }
 
-    // Defenders within 20 m guard their point; it falls in the pass after they have left.
+    // A point with a defender within 20 m holds, one with none in reach falls, and a point whose
+    // lone defender is far away can be taken.
     [Fact]
     public void PointIsCapturedOnlyWhenNoDefenderStandsByIt()
     {
@@ -170,14 +171,19 @@ public class WarBattleTests
         });
         Pass();
         a.transform.position = new Vector3(205, 0, 0);
+        d1.transform.position = new Vector3(100, 0, 100);
         Pass();
         Assert.Equal("", War.Sounds);
         Assert.Equal(1, War.Point(3).UnitTypeIndex);
-        d1.transform.position = new Vector3(100, 0, 100);
         d2.transform.position = new Vector3(100, 0, -100);
         Pass();
         Assert.Equal(0, War.Point(3).UnitTypeIndex);
         Assert.Equal("y5", War.Sounds);
+        a.transform.position = new Vector3(100, 0, 0);
+        d1.transform.position = new Vector3(205, 0, 0);
+        Pass();
+        Assert.Equal(1, War.Point(3).UnitTypeIndex);
+        Assert.Equal("y5 y6", War.Sounds);
     }
 
     // Planes within 100 m fire their air-to-air slots (1, 2) at each other unless flown by the
