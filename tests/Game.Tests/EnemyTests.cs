@@ -111,6 +111,19 @@ public class EnemyTests : System.IDisposable
         Assert.InRange(Xue.life, 82, 90);
     }
 
+    static PatrolPlane Bomber()
+    {
+        PatrolPlane plane = new GameObject("bomber").AddComponent<PatrolPlane>();
+        plane.transform.position = new Vector3(0, 51, 0);
+        plane.Waypoints = new[] { new Vector3(0, 60, 0), new Vector3(0, 60, 10), new Vector3(0, 50, 0) };
+        plane.xingzou = 1000;
+        GameObject bomb = new GameObject("bomb");
+        bomb.AddComponent<MeshCollider>();
+        plane.exploio = new[] { Host.MarkPrefab(new GameObject("boom")), bomb };
+        Arm(plane.gameObject);
+        return plane;
+    }
+
     [Fact]
     public void PatrolBomberDropsItsBombThenFires()
     {
@@ -119,14 +132,8 @@ public class EnemyTests : System.IDisposable
         Host.RegisterScene("GAME1", () =>
         {
             VehicleTests.War();
-            plane = new GameObject("bomber").AddComponent<PatrolPlane>();
-            plane.transform.position = new Vector3(0, 51, 0);
-            plane.Waypoints = new[] { new Vector3(0, 60, 0), new Vector3(0, 60, 10), new Vector3(0, 50, 0) };
-            plane.xingzou = 1000;
-            bomb = new GameObject("bomb");
-            bomb.AddComponent<MeshCollider>();
-            plane.exploio = new[] { Host.MarkPrefab(new GameObject("boom")), bomb };
-            Arm(plane.gameObject);
+            plane = Bomber();
+            bomb = plane.exploio[1];
         });
         Host.LoadScene("GAME1");
         Host.Run(0.5f);
@@ -137,6 +144,28 @@ public class EnemyTests : System.IDisposable
         Assert.InRange(Xue.life, 91, 95);
     }
 
+    // An infantryman as the scene holds him: dejunai on the model under the body with the
+    // CapsuleCollider, walking (mode 1) to a post 7 m out to fire at the base.
+    static dejunai Dibing()
+    {
+        GameObject body = new GameObject("dibing");
+        body.AddComponent<CapsuleCollider>();
+        dejunai d = new GameObject("soldier").AddComponent<dejunai>();
+        d.transform.parent = body.transform;
+        d.Agent = d.gameObject.AddComponent<UnityEngine.AI.NavMeshAgent>();
+        d.gameObject.AddComponent<Animator>();
+        d.gameObject.AddComponent<SphereCollider>();
+        d.gameObject.AddComponent<AudioSource>();
+        d.Mode = 1;
+        d.CanAttack = true;
+        d.mubiao = new GameObject("post").transform;
+        d.mubiao.position = new Vector3(0, 0, 7);
+        d.TargetObject = GameObject.Find("xue");
+        d.shanshan = Enumerable.Range(0, 4).Select(i => new GameObject("flash" + i)).ToArray();
+        d.DeathSounds = Enumerable.Range(0, 5).Select(i => new AudioClip("s" + i, 1)).ToArray();
+        return d;
+    }
+
     [Fact]
     public void InfantryWalkUpAndFireTwoShotVolleys()
     {
@@ -144,21 +173,7 @@ public class EnemyTests : System.IDisposable
         Host.RegisterScene("GAME1", () =>
         {
             VehicleTests.War();
-            GameObject body = new GameObject("dibing");
-            body.AddComponent<CapsuleCollider>();
-            d = new GameObject("soldier").AddComponent<dejunai>();
-            d.transform.parent = body.transform;
-            d.Agent = d.gameObject.AddComponent<UnityEngine.AI.NavMeshAgent>();
-            d.gameObject.AddComponent<Animator>();
-            d.gameObject.AddComponent<SphereCollider>();
-            d.gameObject.AddComponent<AudioSource>();
-            d.Mode = 1;
-            d.CanAttack = true;
-            d.mubiao = new GameObject("post").transform;
-            d.mubiao.position = new Vector3(0, 0, 7);
-            d.TargetObject = GameObject.Find("xue");
-            d.shanshan = Enumerable.Range(0, 4).Select(i => new GameObject("flash" + i)).ToArray();
-            d.DeathSounds = Enumerable.Range(0, 5).Select(i => new AudioClip("s" + i, 1)).ToArray();
+            d = Dibing();
         });
         Host.LoadScene("GAME1");
         Host.Run(4);
@@ -203,5 +218,64 @@ public class EnemyTests : System.IDisposable
         Assert.NotNull(GameObject.Find("blast(Clone)"));
         Assert.Equal(1, GameObject.Find("shiyong").GetComponent<shiyong>().KillCounts[5]);
         Assert.Equal("指挥官干掉坦克。", GameObject.Find("qinbao").GetComponent<Text>().text);
+    }
+
+    // Issue 15: a launcher's shots (SolvoVik.Damage) hurt what they touch: infantry and the bomber
+    // die at the first hit, a tank loses 20 life a hit and dies once at 0; each kill counts with
+    // its notice. A shot that touches anything else is only removed.
+    [Fact]
+    public void ShotsKillInfantryTanksAndTheBomber()
+    {
+        xintank tank = null;
+        dejunai d = null;
+        PatrolPlane plane = null;
+        WeaponLauncher gun = null;
+        Host.RegisterScene("GAME1", () =>
+        {
+            VehicleTests.War();
+            tank = Xin(0, new Vector3(30, 0, 0), new Vector3(30, 0, 3), new Vector3(30, 0, 8));
+            d = Dibing();
+            plane = Bomber();
+            new GameObject("rock").AddComponent<BoxCollider>();
+            gun = new GameObject("gun").AddComponent<WeaponLauncher>();
+            gun.FireInterval = 0;
+            gun.Projectile = Host.MarkPrefab(new GameObject("dan"));
+            gun.Projectile.AddComponent<Rigidbody>();
+            gun.Projectile.AddComponent<Damage>();
+        });
+        Host.LoadScene("GAME1");
+        int[] kills = GameObject.Find("shiyong").GetComponent<shiyong>().KillCounts;
+        Text qinbao = GameObject.Find("qinbao").GetComponent<Text>();
+        GameObject Hit(GameObject target, bool trigger = false)
+        {
+            gun.Shoot();
+            GameObject shot = GameObject.Find("dan(Clone)");
+            shot.name = "shot";
+            Host.Contact(shot, target, trigger);
+            return shot;
+        }
+
+        GameObject miss = Hit(GameObject.Find("rock"), true);
+        Host.Step();
+        Assert.True(miss == null);
+        Hit(d.transform.parent.gameObject);
+        Host.Step();
+        Assert.Equal(1, kills[0]);
+        Assert.Equal("指挥官干掉士兵。", qinbao.text);
+        Hit(tank.gameObject);
+        Host.Step();
+        Assert.Equal(80, tank.life);
+        for (int i = 0; i < 3; i++) { Hit(tank.gameObject); Host.Step(); }
+        Hit(tank.gameObject);
+        Hit(tank.gameObject);
+        Host.Step();
+        Assert.True(tank == null);
+        Assert.Equal(1, kills[5]);
+        Assert.Equal("指挥官干掉坦克。", qinbao.text);
+        Hit(plane.gameObject);
+        Host.Step();
+        Assert.True(plane == null);
+        Assert.Equal(1, kills[10]);
+        Assert.Equal("指挥官干掉飞机。", qinbao.text);
     }
 }
