@@ -1,9 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// Radar centred on Player: while enabled, draws EnemyMark once for each enemy unit at its ground
-/// offset from Player (x, z) times Scale, around Position on screen. GUI y runs down, so z is
-/// flipped and ahead (+z) is up.
+/// Radar centred on Player: while enabled, draws EnemyMark once for each enemy unit and PlayerMark
+/// for each active craft in wenzhiPlayer, at its ground offset from Player (x, z) turned back by
+/// the radar's own yaw, times Scale, around Position on screen. GUI y runs down, so z is flipped
+/// and what lies ahead of the view is up.
 /// </summary>
 public class RadarSystem : MonoBehaviour
 {
@@ -11,6 +12,7 @@ public class RadarSystem : MonoBehaviour
     public GameObject[] wenzhiPlayer = new GameObject[0];
     public float Scale = 1f;
     public Texture2D EnemyMark;
+    public Texture2D PlayerMark;
     public Vector2 Position = new Vector2(100, 100);
     public float MarkSize = 6f;
 
@@ -27,10 +29,23 @@ public class RadarSystem : MonoBehaviour
             GameObject[] enemies = GameObject.FindGameObjectsWithTag(enemyTag);
             for (int i = 0; i < enemies.Length; i++)
             {
-                float x = Position.x + (enemies[i].transform.position.x - Player.transform.position.x) * Scale;
-                float y = Position.y - (enemies[i].transform.position.z - Player.transform.position.z) * Scale;
-                GUI.DrawTexture(new Rect(x - MarkSize / 2, y - MarkSize / 2, MarkSize, MarkSize), EnemyMark);
+                Mark(enemies[i], EnemyMark);
             }
         }
+        for (int i = 0; i < wenzhiPlayer.Length; i++)
+        {
+            if (wenzhiPlayer[i] != null && wenzhiPlayer[i].activeInHierarchy)
+            {
+                Mark(wenzhiPlayer[i], PlayerMark);
+            }
+        }
+    }
+
+    void Mark(GameObject unit, Texture2D mark)
+    {
+        Vector3 offset = Quaternion.Euler(0, -transform.eulerAngles.y, 0) * (unit.transform.position - Player.transform.position);
+        float x = Position.x + offset.x * Scale;
+        float y = Position.y - offset.z * Scale;
+        GUI.DrawTexture(new Rect(x - MarkSize / 2, y - MarkSize / 2, MarkSize, MarkSize), mark);
     }
 }

@@ -179,12 +179,22 @@ public class VehicleTests : System.IDisposable
             s.gongjus1[0].position = new Vector3(0, 0, 0.5f);
             new GameObject("enemyTank") { tag = "youtank" }.transform.position = new Vector3(10, 0, 20);
             new GameObject("friend") { tag = "ditank" }.transform.position = new Vector3(5, 0, 5);
+            s.leida.GetComponent<RadarSystem>().wenzhiPlayer = new GameObject[5];
+            s.leida.GetComponent<RadarSystem>().PlayerMark = new Texture2D(6, 6);
         });
         Host.LoadScene("GAME1");
         Host.Step();
         RadarSystem radar = s.leida.GetComponent<RadarSystem>();
         Assert.Same(v[0], radar.Player);
-        Assert.Equal(new Rect(107, 77, 6, 6), Assert.Single(GUI.Draws).position);
+        // The enemy mark, then the active craft's own mark at the centre.
+        Assert.Equal(new[] { (new Rect(107, 77, 6, 6), radar.EnemyMark), (new Rect(97, 97, 6, 6), radar.PlayerMark) },
+            GUI.Draws.Select(d => (d.position, (Texture2D)d.image)));
+        // Turned to face +x, the enemy 10 m ahead and 20 m to the left shows up and left.
+        v[0].transform.rotation = Quaternion.Euler(0, 90, 0);
+        Host.Step();
+        Assert.Equal(77, GUI.Draws[0].position.x, 3);
+        Assert.Equal(87, GUI.Draws[0].position.y, 3);
+        v[0].transform.rotation = Quaternion.identity;
 
         Host.PressKey(KeyCode.B);
         Assert.False(radar.enabled);
