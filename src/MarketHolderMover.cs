@@ -128,19 +128,17 @@ public class MarketHolderMover : MonoBehaviour {
 						while(t <=1){
 								t += Time.deltaTime * slideSpeed;
 								// SmoothStep clamps t to 1, so the last frame lands exactly on the
-								// ceiling target, which lets the equality check below pass.
+								// ceiling target.
 								this.transform.localPosition = new Vector3(this.transform.localPosition.x, this.transform.localPosition.y, Mathf.SmoothStep(_myPos, Mathf.Ceil(_myPos+_jumpOffset), t));
 								print(t);						
 							yield return 0;
 						}
-						// If the position was changed elsewhere during the slide, the flags are
-						// not reset here and sliding stays locked.
-						if(this.transform.localPosition.z == Mathf.Ceil(_myPos+_jumpOffset)){
+						// Settles where the list stands, also when the clamp or an arrow key moved
+						// it after the last step, so the flags are always reset.
 										touchDeltaPosition=0;
 										previousZ = this.transform.localPosition.z;
 										checkPlacement(this.transform.localPosition.z);
 										yield break;
-								}
 				}
 				else{
 						while(t <=1){
@@ -149,17 +147,15 @@ public class MarketHolderMover : MonoBehaviour {
 								yield return 0;
 						}
 						
-						if(this.transform.localPosition.z == Mathf.Floor(_myPos-_jumpOffset)){
 										touchDeltaPosition=0;
 										previousZ = this.transform.localPosition.z;
 										checkPlacement(this.transform.localPosition.z);
 										yield break;
-								}
 				}
 		}
 		
 		void checkPlacement(float _pos){
-				// Exact float modulo; z is whole here because it came from Ceil or Floor. Off-slot
+				// Exact float modulo; Ceil, Floor, the clamp and the keys leave z whole. Off-slot
 				// values move one step back to the nearest slot, e.g. 5 goes to 4 and 6 goes to 7.
 				if((transform.localPosition.z + 2) % 3 == 0){
 						canSlide = true;

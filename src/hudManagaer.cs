@@ -40,8 +40,8 @@ public class hudManagaer : MonoBehaviour {
 		Time.timeScale = 1f;
 		pausePlane.SetActive(false);
 		AudioListener.volume = 1;
-		//enable sound according to user settings
-		if(PlayerPrefs.GetInt("soundEnabled") == 1){
+		//enable sound according to user settings; on until a setting is saved
+		if(PlayerPrefs.GetInt("soundEnabled", 1) == 1){
 			//enable sound is 1
 			soundEnable = true;
 			musicPlayer.globalSoundPlayFlag = true;

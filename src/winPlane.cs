@@ -144,9 +144,9 @@ public class winPlane : MonoBehaviour {
 		
 		
 		/////for testing /////
-		if (Input.GetKeyDown(KeyCode.W)){
-			// A W key press runs the results again with saving on, so each press adds money,
-			// experience and totals a second time.
+		if (Application.isEditor && Input.GetKeyDown(KeyCode.W)){
+			// Only in the editor: a W key press runs the results again with saving on, so each
+			// press adds money, experience and totals a second time.
 			StartCoroutine(animateWinPlane(1));
 		}
 	}

@@ -119,6 +119,8 @@ namespace UnityEngine
 
     public static class Application
     {
+        /// <summary>The host runs the game as a built player, never as the editor.</summary>
+        public static bool isEditor => false;
         public static string loadedLevelName => SceneManagement.SceneManager.GetActiveScene().name;
         public static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
         public static bool isQuitting { get; internal set; }

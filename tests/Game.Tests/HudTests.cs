@@ -67,11 +67,10 @@ public class HudTests
         Assert.Equal("menu-c#", SceneManager.GetActiveScene().name);
     }
 
-    // Sound off is saved, mutes the listener, shows the off icon and stays off after a replay.
+    // With no setting saved yet sound is on; sound off is saved, mutes the listener, shows the off icon and stays off after a replay.
     [Fact]
     public void SoundSettingIsSavedAndKept()
     {
-        PlayerPrefs.SetInt("soundEnabled", 1);
         Battle();
         Texture2D[] looks = hud.soundBtnTextures;
         Assert.Same(looks[0], SoundLook());

@@ -106,6 +106,9 @@ public class ResultsTests
         winPlane w = GameObject.Find("winPlane").GetComponent<winPlane>();
         Assert.Same(w.rankTextures[1], w.rankIcon.GetComponent<Renderer>().material.mainTexture);
         Assert.Equal(xp, GameObject.Find("xpBar").GetComponent<xpBarScaler>().xp);
+        Host.PressKey(KeyCode.W); // the editor's test key does nothing in the game
+        Host.Run(1.5f);
+        Assert.Equal((money, xp), (PlayerPrefs.GetInt("userMoney"), PlayerPrefs.GetInt("userExperience")));
 
         Host.Tap("__nextLevel");
         Host.Run(1.6f);

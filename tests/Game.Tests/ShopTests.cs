@@ -88,6 +88,17 @@ public class ShopTests
         marketManager m = GameObject.Find("marketManager").GetComponent<marketManager>();
         Assert.Same(m.buyButtonMaterials[2], m.buyButton.GetComponent<Renderer>().sharedMaterial);
         Assert.Equal(1, m.tickIcon.GetComponent<Renderer>().material.color.a);
+
+        // At the far end a drag's snap aims past 52 and the clamp holds the list at 52: it settles there and drags again.
+        Transform holder = GameObject.Find("MarketHolder").transform;
+        for (int i = 0; i < 14; i++) Host.PressKey(KeyCode.UpArrow);
+        foreach (float drag in new[] { 24f, -15f })
+        {
+            Host.SetTouches(new Touch { position = new Vector2(1200, 300), deltaPosition = new Vector2(0, drag), phase = TouchPhase.Moved });
+            Host.Step();
+            Host.Run(1);
+            Assert.Equal(drag > 0 ? 52 : 49, holder.localPosition.z);
+        }
     }
 
     // The buy is refused below the level (money exactly the price), allowed at the level with exactly the
