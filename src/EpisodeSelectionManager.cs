@@ -50,7 +50,7 @@ public class EpisodeSelectionManager : MonoBehaviour {
 		Time.timeScale = 1;
 		AudioListener.volume = 1;
 
-		initCampaign(1);
+		initCampaign(campaignID);
 		selectedLevel = 1;
 		selectedLevelString = "01";
 

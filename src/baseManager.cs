@@ -384,6 +384,11 @@ public class baseManager : MonoBehaviour
 			baseCurrentPopulation = 1;
 		}
 
+		if (!showPopulationWithSpy)
+		{
+			showSpyIconFlag = false;
+		}
+
 		if (showPopulationWithSpy)
 		{
 			populationCounter.GetComponent<Renderer>().enabled = true;
@@ -392,7 +397,7 @@ public class baseManager : MonoBehaviour
 			if (baseAlliance == baseSide.enemy || baseAlliance == baseSide.outlander)
 			{
 				// The flag is set inside the coroutine on its first frame, which keeps a new spy
-				// icon from being spawned every frame.
+				// icon from being spawned every frame; it clears when the spy ends.
 				if (!showSpyIconFlag)
 				{
 					StartCoroutine(showSpyIcon());

@@ -15,7 +15,7 @@ public class fixButtonPositionOnAllResolutions : MonoBehaviour {
 		// 1.78 there is no shift.
 		float ratio = width/height;
 
-		if(ratio<=1.67f && ratio>1.6f)
+		if(ratio<=1.67f && ratio>=1.6f)
 		{
 			positionFix = 0f;
 		}

@@ -55,7 +55,7 @@ public class hudManagaer : MonoBehaviour {
 		// Moves the HUD sideways to fit wide screens; example 16:9 (1.78) gives 8.88 + 0.11 * 3.4
 		// = 9.25. Ratios below 1.5 or above 1.78 keep the scene position.
 		float actualRatio2 = (float)Screen.width / (float)Screen.height;
-		if(actualRatio2 <= 1.67f && actualRatio2 > 1.6f){
+		if(actualRatio2 <= 1.67f && actualRatio2 >= 1.6f){
 			transform.localPosition = new Vector3(8.88f, transform.localPosition.y, transform.localPosition.z);
 			}else if(actualRatio2 > 1.67f && actualRatio2 <= 1.78f){
 			transform.localPosition = new Vector3(8.88f + (actualRatio2-1.67f) * 3.4f, transform.localPosition.y, transform.localPosition.z);

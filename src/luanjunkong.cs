@@ -263,6 +263,7 @@ public class luanjunkong : MonoBehaviour
         if (Vector3.Distance(transform.position, Vector3.zero) > 490)
         {
             siwei();
+            return;
         }
         // The position is recorded before any movement this frame; a Move that leaves it unchanged
         // shows the soldier is blocked, and the code then turns him one degree to slide past the
@@ -544,6 +545,7 @@ public class luanjunkong : MonoBehaviour
             }
             else if (dijun != null && jiejin) //与军队的距离(具体开火动作)
             {
+                yici = true;
                 // Within 15 units the soldier halts and fires a burst; once dige is set he keeps
                 // firing until 25 units, which stops him switching back and forth at one distance.
                 if (Vector3.Distance(dijun.position, transform.position) <= 15 && sheji2)

@@ -104,9 +104,9 @@ public class peidi : MonoBehaviour
                             difei[i].GetComponent<feixing>().Crosshair.LookAt(youfei[ii].transform.position);
                             youfei[ii].GetComponent<feixing>().Crosshair.LookAt(difei[i].transform.position);
                             // Fires only when the yaw difference is under 20 degrees and this
-                            // plane's cao flag is off. The raw difference is used, so headings on
-                            // either side of 0/360 (for example 355 and 5) count as 350 apart.
-                            if (Mathf.Abs(difei[i].GetComponent<feixing>().Crosshair.eulerAngles.y- difei[i].transform.eulerAngles.y) < 20 && !difei[i].GetComponent<feixing>().IsManual)//如果对准方向向正负20度
+                            // plane's cao flag is off. The difference is taken the short way round,
+                            // so headings on either side of 0/360 (for example 355 and 5) are 10 apart.
+                            if (Mathf.Abs(Mathf.DeltaAngle(difei[i].GetComponent<feixing>().Crosshair.eulerAngles.y, difei[i].transform.eulerAngles.y)) < 20 && !difei[i].GetComponent<feixing>().IsManual)//如果对准方向向正负20度
                             {
                                 // Weapon slots 1 and 2 are used for air-to-air; slot 0 is used for
                                 // ground attack below. Each plane's WeaponController needs at
@@ -115,7 +115,7 @@ public class peidi : MonoBehaviour
                                 difei[i].GetComponent<SolvoVik.WeaponController>().WeaponLists[2].Shoot();
 
                             }
-                            if (Mathf.Abs(youfei[ii].GetComponent<feixing>().Crosshair.eulerAngles.y - youfei[ii].transform.eulerAngles.y) < 20 )//如果对准方向向正负20度
+                            if (Mathf.Abs(Mathf.DeltaAngle(youfei[ii].GetComponent<feixing>().Crosshair.eulerAngles.y, youfei[ii].transform.eulerAngles.y)) < 20 )//如果对准方向向正负20度
                             {
                                 youfei[ii].GetComponent<SolvoVik.WeaponController>().WeaponLists[1].Shoot();
                                 youfei[ii].GetComponent<SolvoVik.WeaponController>().WeaponLists[2].Shoot();
@@ -196,9 +196,8 @@ public class peidi : MonoBehaviour
             for (int ii = 0; ii < ditank.Length; ii++)
             {
 
-                // Tanks are checked whether or not the plane is dead. The death check above only
-                // covers soldiers.
-                if (Vector3.Distance(new Vector3(ditank[ii].transform.position.x, youfei[i].transform.position.y, ditank[ii].transform.position.z), youfei[i].transform.position) < 20)
+                // A dead plane fires at neither soldiers nor tanks.
+                if (!youfei[i].GetComponent<feixing>().death && Vector3.Distance(new Vector3(ditank[ii].transform.position.x, youfei[i].transform.position.y, ditank[ii].transform.position.z), youfei[i].transform.position) < 20)
                 {
                     youfei[i].GetComponent<SolvoVik.WeaponController>().WeaponLists[0].Shoot();
                     break;
@@ -224,7 +223,7 @@ public class peidi : MonoBehaviour
             for (int ii = 0; ii < youtank.Length; ii++)
             {
 
-                if (Vector3.Distance(new Vector3(youtank[ii].transform.position.x, difei[i].transform.position.y, youtank[ii].transform.position.z), difei[i].transform.position) < 20)
+                if (!difei[i].GetComponent<feixing>().death && Vector3.Distance(new Vector3(youtank[ii].transform.position.x, difei[i].transform.position.y, youtank[ii].transform.position.z), difei[i].transform.position) < 20)
                 {
                     difei[i].GetComponent<SolvoVik.WeaponController>().WeaponLists[0].Shoot();
                     break;
@@ -831,8 +830,8 @@ public class peidi : MonoBehaviour
                 }
                 else
                 {
-                    // With no current parent, any index is accepted, even a dead soldier's.
-                    if (kanbin.transform.parent == null)
+                    // With no current parent, any living soldier is accepted.
+                    if (kanbin.transform.parent == null && !dijun[ii].GetComponent<luanjunkong>().death)
                     {
                         jilu = ii;
                         dijun[jilu].GetComponent<luanjunkong>().caokong = true; //绑定新的

@@ -142,6 +142,8 @@ public class qianjin : MonoBehaviour
             }
             else if (mubiao == null)
             {
+                // A turn timer still pending for the lost target would cut the next one short.
+                StopAllCoroutines();
                 jiance = true;
                 zhuan = true;
             }

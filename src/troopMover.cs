@@ -219,8 +219,8 @@ public class troopMover : MonoBehaviour {
 		int _baseFortification = _dest.gameObject.GetComponent<baseManager>().baseFortification;
 		
 		if(_dest.gameObject.GetComponent<baseManager>().goodRetreatBonus) {
-			// Integer division happens before Ceil, so odd powers round down; 7 becomes 3.
-			_attPower = (int)Mathf.Ceil(_attPower / 2);
+			// Odd powers round up; 7 becomes 4.
+			_attPower = (int)Mathf.Ceil(_attPower / 2f);
 			gameManager.successfullRetreat ++ ;
 			createRetreatTextMesh(_dest.gameObject, _attPower);
 		}
@@ -313,10 +313,10 @@ public class troopMover : MonoBehaviour {
 		//player attacked on ANY CAPTURED BASE, while attacker is AERIAL TYPE (aerial on captured base is ok, but not as good as ground)
 		if(troopAlliance == troopSide.player && _destinationBaseAlliance == baseManager.baseSide.captured && _destinationBaseAppliance == baseManager.baseType.ground && troopAppliance == troopType.aerial) {
 			if(isBackup) destination.gameObject.GetComponent<baseManager>().baseCurrentPopulation += troopPower;
-			else destination.gameObject.GetComponent<baseManager>().baseCurrentPopulation += (int)(Mathf.Ceil(troopPower / 2)); //capture current base with half the soldiers
+			else destination.gameObject.GetComponent<baseManager>().baseCurrentPopulation += (int)(Mathf.Ceil(troopPower / 2f)); //capture current base with half the soldiers
 		}
 		if(troopAlliance == troopSide.player && _destinationBaseAlliance == baseManager.baseSide.captured && _destinationBaseAppliance == baseManager.baseType.aerial && troopAppliance == troopType.ground) {
-			destination.gameObject.GetComponent<baseManager>().baseCurrentPopulation += (int)(Mathf.Ceil(troopPower / 2)); //send half units to add to current base population
+			destination.gameObject.GetComponent<baseManager>().baseCurrentPopulation += (int)(Mathf.Ceil(troopPower / 2f)); //send half units to add to current base population
 		}
 		if(troopAlliance == troopSide.player && _destinationBaseAlliance == baseManager.baseSide.captured && _destinationBaseAppliance == baseManager.baseType.aerial && troopAppliance == troopType.aerial) {
 			destination.gameObject.GetComponent<baseManager>().baseCurrentPopulation += troopPower;
@@ -416,10 +416,10 @@ public class troopMover : MonoBehaviour {
 		}
 		//ENEMY reached its OWN BASE, while attacker is AERIAL TYPE (aerial on own base is ok, but not as good as ground)
 		if(troopAlliance == troopSide.enemy && _destinationBaseAlliance == baseManager.baseSide.enemy && _destinationBaseAppliance == baseManager.baseType.ground && troopAppliance == troopType.aerial) {
-			destination.gameObject.GetComponent<baseManager>().baseCurrentPopulation += (int)(Mathf.Ceil(troopPower / 2)); //capture current base with half the soldiers
+			destination.gameObject.GetComponent<baseManager>().baseCurrentPopulation += (int)(Mathf.Ceil(troopPower / 2f)); //capture current base with half the soldiers
 		}
 		if(troopAlliance == troopSide.enemy && _destinationBaseAlliance == baseManager.baseSide.enemy && _destinationBaseAppliance == baseManager.baseType.aerial && troopAppliance == troopType.ground) {
-			destination.gameObject.GetComponent<baseManager>().baseCurrentPopulation += (int)(Mathf.Ceil(troopPower / 2)); //send half units to add to current base population
+			destination.gameObject.GetComponent<baseManager>().baseCurrentPopulation += (int)(Mathf.Ceil(troopPower / 2f)); //send half units to add to current base population
 		}
 		if(troopAlliance == troopSide.enemy && _destinationBaseAlliance == baseManager.baseSide.enemy && _destinationBaseAppliance == baseManager.baseType.aerial && troopAppliance == troopType.aerial) {
 			destination.gameObject.GetComponent<baseManager>().baseCurrentPopulation += troopPower;
@@ -452,10 +452,10 @@ public class troopMover : MonoBehaviour {
 		}
 		//OUTLANDER reached its OWN BASE, while attacker is AERIAL TYPE (aerial on own base is ok, but not as good as ground)
 		if(troopAlliance == troopSide.outlander && _destinationBaseAlliance == baseManager.baseSide.outlander && _destinationBaseAppliance == baseManager.baseType.ground && troopAppliance == troopType.aerial) {
-			destination.gameObject.GetComponent<baseManager>().baseCurrentPopulation += (int)(Mathf.Ceil(troopPower / 2)); //capture current base with half the soldiers
+			destination.gameObject.GetComponent<baseManager>().baseCurrentPopulation += (int)(Mathf.Ceil(troopPower / 2f)); //capture current base with half the soldiers
 		}
 		if(troopAlliance == troopSide.outlander && _destinationBaseAlliance == baseManager.baseSide.outlander && _destinationBaseAppliance == baseManager.baseType.aerial && troopAppliance == troopType.ground) {
-			destination.gameObject.GetComponent<baseManager>().baseCurrentPopulation += (int)(Mathf.Ceil(troopPower / 2)); //send half units to add to current base population
+			destination.gameObject.GetComponent<baseManager>().baseCurrentPopulation += (int)(Mathf.Ceil(troopPower / 2f)); //send half units to add to current base population
 		}
 		if(troopAlliance == troopSide.outlander && _destinationBaseAlliance == baseManager.baseSide.outlander && _destinationBaseAppliance == baseManager.baseType.aerial && troopAppliance == troopType.aerial) {
 			destination.gameObject.GetComponent<baseManager>().baseCurrentPopulation += troopPower;

@@ -199,6 +199,7 @@ namespace UnityEngine
             MethodInfo m = Engine.FindMethod(GetType(), methodName, 0);
             return m == null ? null : Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, null));
         }
+        public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
         public static void print(object message) { Debug.Log(message); }
     }
 

@@ -66,7 +66,7 @@ public class TroopArrivalTests
         Assert.Equal((2, 10 + 8 + 8 + 10 + 5), (gameManager.baseCaptured, gameManager.unitDestroyed));
     }
 
-    // Sending the whole garrison halves an attack that lands within 2 s, and shows the retreat text.
+    // Sending the whole garrison halves an attack that lands within 2 s (7 rounds up to 4), and shows the retreat text.
     [Fact]
     public void GoodRetreatHalvesTheAttack()
     {
@@ -82,13 +82,13 @@ public class TroopArrivalTests
         Send(b[0], TSide.enemy, TKind.ground, 7);
         Host.Run(0.8f);
         Assert.Equal(Side.enemy, b[0].baseAlliance);
-        Assert.Equal(3, b[0].baseCurrentPopulation);
+        Assert.Equal(4, b[0].baseCurrentPopulation);
         Assert.Equal((1, 1), (gameManager.successfullRetreat, gameManager.baseLost));
-        Assert.Equal("3 Killed in Retreat!", GameObject.Find("RetreatText").GetComponent<TextMesh>().text);
+        Assert.Equal("4 Killed in Retreat!", GameObject.Find("RetreatText").GetComponent<TextMesh>().text);
     }
 
     // Own bases take ground troops on ground bases in full, aerial on aerial in full,
-    // mixed pairings half.
+    // mixed pairings half, rounded up.
     [Fact]
     public void Reinforcing()
     {
@@ -101,7 +101,7 @@ public class TroopArrivalTests
         Send(b[2], TSide.enemy, TKind.aerial, 7);
         Send(b[3], TSide.outlander, TKind.aerial, 7);
         Host.Run(1);
-        Assert.Equal(new[] { 10 + 7 + 3, 13, 13, 17 }, new[] { b[0].baseCurrentPopulation, b[1].baseCurrentPopulation,
+        Assert.Equal(new[] { 10 + 7 + 4, 14, 14, 17 }, new[] { b[0].baseCurrentPopulation, b[1].baseCurrentPopulation,
             b[2].baseCurrentPopulation, b[3].baseCurrentPopulation });
         Assert.Equal(0, gameManager.unitLost + gameManager.unitDestroyed);
     }

@@ -212,6 +212,26 @@ public class WarBattleTests
         Assert.Equal("1,0,0", Fired(away));
     }
 
+    // A soldier whose first target is gone before he fired takes the next target the pass gives him and fires at it.
+    [Fact]
+    public void SoldierFiresAtTheNextTargetWhenTheFirstIsGone()
+    {
+        luanjunkong a = null, first = null;
+        War.Load(new[] { 0, 0, 0, 1, 1 }, 0, () =>
+        {
+            a = War.Bing("freeaibin", new Vector3(100, 0, 100));
+            first = War.Bing("youjun", new Vector3(100, 0, 110));
+        });
+        Pass();
+        Assert.Same(first.transform, a.dijun);
+        Host.Step(0.25f);
+        UnityEngine.Object.Destroy(first.gameObject);
+        Host.Run(3, 0.25f);
+        War.Bing("youjun", a.transform.position + new Vector3(0, 0, 10));
+        Host.Run(6, 0.25f);
+        Assert.Contains(a.GetComponent<AudioSource>().PlayedOneShots, c => c.name == "si4");
+    }
+
     // Job 21: point 0 fills to its cap of 5 soldiers of its owner's type, 2 planes and 4 tanks.
     [Fact]
     public void PointFillsToItsCapWithPlanesAndTanks()
