@@ -125,7 +125,8 @@ public class qianjin : MonoBehaviour
                     if (jiance)
                     {
                         // Turns for 5 seconds once per target, then zhuan goes false and the chase
-                        // starts.
+                        // starts. A timer still pending for a lost target would cut this turn short.
+                        StopAllCoroutines();
                         StartCoroutine(jianc());
                         jiance = false;
                     }
@@ -142,8 +143,6 @@ public class qianjin : MonoBehaviour
             }
             else if (mubiao == null)
             {
-                // A turn timer still pending for the lost target would cut the next one short.
-                StopAllCoroutines();
                 jiance = true;
                 zhuan = true;
             }
