@@ -11,7 +11,7 @@ public class BaseLifeTests
     static int SpyIcons() => Object.FindObjectsOfType<Transform>().Count(t => t.name.StartsWith("spyIcon_"));
     static bool CounterShown(baseManager b) => b.populationCounter.GetComponent<Renderer>().enabled;
 
-    // Job 9: own, enemy and outlander bases grow at their speed up to capacity; neutral ones do not;
+    // Own, enemy and outlander bases grow at their speed up to capacity; neutral ones do not;
     // the disc and its label are sized by capacity.
     [Fact]
     public void BasesGrowToCapacity()

@@ -130,7 +130,7 @@ public class BattleTests
 
     static void TapAndWait(baseManager b) { Host.Tap(b.name); Host.Run(0.2f); }
 
-    // Job 7: half, then all, then a reachable base: the troop leaves along the path with every unit.
+    // Half, then all, then a reachable base: the troop leaves along the path with every unit.
     [Fact]
     public void TapsSendATroopAlongThePath()
     {
@@ -183,7 +183,7 @@ public class BattleTests
         Assert.Equal(4, b[0].baseCurrentPopulation);
     }
 
-    // Job 10 (with job 11's loss): the enemy wave takes the last player base; the wave text counts down.
+    // The enemy wave takes the last player base and the battle is lost; the wave text counts down.
     [Fact]
     public void EnemyWaveTakesThePlayerBase()
     {
@@ -221,7 +221,7 @@ public class BattleTests
         Assert.Equal((5, 1), (b[2].baseCurrentPopulation, b[1].baseCurrentPopulation));
     }
 
-    // Job 11: taking the last enemy base wins; the clock holds at the finish; the play time is
+    // Taking the last enemy base wins; the clock holds at the finish; the play time is
     // added to PlayerPrefs.
     [Fact]
     public void TakingTheLastEnemyBaseWins()

@@ -70,7 +70,7 @@ public class BriefingTests
     static string Text(string name) => GameObject.Find(name).GetComponent<TextMesh>().text;
     static levelLoaderManager Loader() => GameObject.Find("levelLoader").GetComponent<levelLoaderManager>();
 
-    // Job 4: title, description and two power-up cells at +-1.25; holding a cell shows its help; _Start loads the level.
+    // Title, description and two power-up cells at +-1.25; holding a cell shows its help; _Start loads the level.
     [Fact]
     public void BriefingShowsMissionAndStartsIt()
     {
@@ -118,7 +118,7 @@ public class BriefingTests
         Assert.Equal("levelSelection-c#", SceneManager.GetActiveScene().name);
     }
 
-    // Job 5: _Market slides the panel in; two owned power-ups make a cart of 350; Cancel slides out and
+    // _Market slides the panel in; two owned power-ups make a cart of 350; Cancel slides out and
     // empties it; OK pays, saves the picks and reloads the briefing with them.
     [Fact]
     public void MarketPaysAndSavesPicks()

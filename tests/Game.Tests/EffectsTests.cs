@@ -13,7 +13,7 @@ public class EffectsTests
         return go;
     }
 
-    // Job 16: the effects of the menu and battle scenes, run together from the scene's start.
+    // The effects of the menu and battle scenes, run together from the scene's start.
     [Fact]
     public void EffectsRun()
     {

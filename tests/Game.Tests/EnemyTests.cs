@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 24: enemy tanks, ships, submarines, the patrol bomber and infantry fire at the base, whose
+// Enemy tanks, ships, submarines, the patrol bomber and infantry fire at the base, whose
 // life bar (geise on "xue") falls and changes colour.
 public class EnemyTests : System.IDisposable
 {
@@ -187,7 +187,7 @@ public class EnemyTests : System.IDisposable
         Assert.Equal(100 - shots.Count, Xue.life);
     }
 
-    // Issue 6: Y sets off the controlled soldier's remote charge, killing enemy tanks within its radius.
+    // Y sets off the controlled soldier's remote charge, killing enemy tanks within its radius.
     [Fact]
     public void ChargeSetOffByYKillsEnemyTanksInItsRadius()
     {
@@ -220,7 +220,7 @@ public class EnemyTests : System.IDisposable
         Assert.Equal("指挥官干掉坦克。", GameObject.Find("qinbao").GetComponent<Text>().text);
     }
 
-    // Issue 15: a launcher's shots (SolvoVik.Damage) hurt what they touch: infantry and the bomber
+    // A launcher's shots (SolvoVik.Damage) hurt what they touch: infantry and the bomber
     // die at the first hit, a tank loses 20 life a hit and dies once at 0; each kill counts with
     // its notice. A shot that touches anything else is only removed.
     [Fact]

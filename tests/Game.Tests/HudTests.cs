@@ -38,7 +38,7 @@ public class HudTests
 
     static Texture SoundLook() => GameObject.Find("_sound").GetComponent<Renderer>().material.mainTexture;
 
-    // Job 14: pause and resume by button and by Escape; a menu tap loads the menu.
+    // Pause and resume by button and by Escape; a menu tap loads the menu.
     [Fact]
     public void PauseResumeAndMenu()
     {

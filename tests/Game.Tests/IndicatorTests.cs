@@ -2,7 +2,7 @@ using AirStrikeKit;
 using UnityEngine;
 using Xunit;
 
-// Job 28: the cockpit indicator on a rolled plane, seen by the cockpit camera.
+// The cockpit indicator on a rolled plane, seen by the cockpit camera.
 public class IndicatorTests : System.IDisposable
 {
     public IndicatorTests() { Host.Reset(); }

@@ -20,7 +20,7 @@ public class MenuTests
             new GameObject(names[i]).AddComponent<BoxCollider>().transform.position = new Vector3(2 * i - 3, 0, 0);
     }
 
-    // Job 1: the tapped menu button shrinks, plays the tap sound, nowLoading fades in, and the
+    // The tapped menu button shrinks, plays the tap sound, nowLoading fades in, and the
     // scene loads 0.5 s later, even when a paused battle left the time scale at 0.
     [Fact]
     public void MenuButtonShrinksFadesAndLoadsItsScene()
@@ -68,7 +68,7 @@ public class MenuTests
         Host.LoadScene("campaignSelection-c#");
     }
 
-    // Job 2: a mode button loads its scene after 0.6 s; a second tap in that time is ignored.
+    // A mode button loads its scene after 0.6 s; a second tap in that time is ignored.
     [Fact]
     public void ModeButtonLoadsItsSceneOnce()
     {
@@ -85,7 +85,7 @@ public class MenuTests
         Assert.Equal("campaign_One_level_02-c#", SceneManager.GetActiveScene().name);
     }
 
-    // Job 2: Escape goes back to the main menu.
+    // Escape goes back to the main menu.
     [Fact]
     public void EscapeReturnsToMenu()
     {
@@ -94,7 +94,7 @@ public class MenuTests
         Assert.Equal("menu-c#", SceneManager.GetActiveScene().name);
     }
 
-    // Job 17: the query holds only in the frame a mouse release or touch end lands on the named object.
+    // The query holds only in the frame a mouse release or touch end lands on the named object.
     [Fact]
     public void TapQueryHoldsOnlyInTheReleaseFrame()
     {

@@ -58,7 +58,7 @@ public class MissionTests
         Host.Run(1.3f);
     }
 
-    // Job 3: a tapped mission shows its name, gold time and best time; StartButton writes the
+    // A tapped mission shows its name, gold time and best time; StartButton writes the
     // launch keys and loads the briefing.
     [Fact]
     public void MissionShowsItsTimesAndStartLaunchesIt()
@@ -82,7 +82,7 @@ public class MissionTests
         Assert.Equal(new[] { 4, 0, 7 }, new[] { PlayerPrefs.GetInt("levelToLoadBonus_0"), PlayerPrefs.GetInt("levelToLoadBonus_1"), PlayerPrefs.GetInt("levelToLoadBonus_2") });
     }
 
-    // Job 3 rules: buttons above the progress are locked (a tap meets the lock and plays its
+    // Buttons above the progress are locked (a tap meets the lock and plays its
     // sound); the medal shows only for a record over 1 s and at most the gold time, and is saved.
     [Fact]
     public void LockAndMedalFollowProgressAndRecords()

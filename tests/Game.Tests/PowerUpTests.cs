@@ -74,7 +74,7 @@ public class PowerUpTests
 
     static Material Look(Component c) => c.GetComponent<Renderer>().sharedMaterial;
 
-    // Job 13: the saved picks show as buttons; a tap fires its bonus once.
+    // The saved picks show as buttons; a tap fires its bonus once.
     [Fact]
     public void PickedPowerUpsShowAndFireOnce()
     {

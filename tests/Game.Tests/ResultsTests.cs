@@ -69,7 +69,7 @@ public class ResultsTests
 
     static string Text(string name) => GameObject.Find(name).GetComponent<TextMesh>().text;
 
-    // Job 12: gameManager ends the battle (no enemy left), the panel slides in with the counters, saves a
+    // GameManager ends the battle (no enemy left), the panel slides in with the counters, saves a
     // first record under the gold time, the badge, the next level, money, experience and rank; __nextLevel
     // loads the level selection.
     [Fact]

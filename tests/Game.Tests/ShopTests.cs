@@ -53,7 +53,7 @@ public class ShopTests
 
     static string Text(string name) => GameObject.Find(name).GetComponent<TextMesh>().text;
 
-    // Job 6: the first visit shows the saved money and level; the list opens on item 1; a drag at the right edge snaps it to item 0; two up arrows centre
+    // The first visit shows the saved money and level; the list opens on item 1; a drag at the right edge snaps it to item 0; two up arrows centre
     // item 2 and show it; _buyButton buys it and it shows as owned.
     [Fact]
     public void ShopScrollsShowsAndBuys()

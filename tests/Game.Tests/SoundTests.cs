@@ -5,7 +5,7 @@ public class SoundTests
 {
     public SoundTests() { Host.Reset(); }
 
-    // Job 15: the menu makes one music object for the run; it plays in the menu scenes only and
+    // The menu makes one music object for the run; it plays in the menu scenes only and
     // stops when the sound is switched off.
     [Fact]
     public void OneMusicObjectPlaysInMenuScenesOnly()
@@ -40,7 +40,7 @@ public class SoundTests
         Assert.False(played.isPlaying);
     }
 
-    // Job 15: battle music loops; enemy troops loop their engine at half volume, the player's
+    // Battle music loops; enemy troops loop their engine at half volume, the player's
     // taunt or loop theirs at full volume; the siren and effect sounds play once, the siren
     // object goes after 7.5 s.
     [Fact]

@@ -18,7 +18,7 @@ public class SquadTests
         return s;
     }
 
-    // Job 22: the soldier view takes the soldier, who walks on the axis, fires on the mouse and
+    // The soldier view takes the soldier, who walks on the axis, fires on the mouse and
     // throws a grenade at the charge built up while G is held.
     [Fact]
     public void SoldierViewTakesASoldierWhoMovesFiresAndThrows()
@@ -145,7 +145,7 @@ public class SquadTests
         Assert.Null(GameObject.Find("gao(Clone)"));
     }
 
-    // Issue 7: the tank view takes a spawned tank (AI and death handling off, player control on,
+    // The tank view takes a spawned tank (AI and death handling off, player control on,
     // camera on its gun); a still tank harms no one; driven on the axis it moves and kills a
     // soldier it touches, once; closing the view hands it back.
     [Fact]

@@ -20,7 +20,7 @@ public class TroopArrivalTests
         t.speed = 2;
     }
 
-    // Job 8: a troop tapped out to a neutral base in reach takes it; side, name, material and counters follow.
+    // A troop tapped out to a neutral base in reach takes it; side, name, material and counters follow.
     [Fact]
     public void TroopTakesANeutralBase()
     {

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 23: the views shiyong switches (1-5) and peidi hands a craft to; turrets and the radar.
+// The views shiyong switches (1-5) and peidi hands a craft to; turrets and the radar.
 public class VehicleTests : System.IDisposable
 {
     public VehicleTests() { Host.Reset(); }
@@ -91,7 +91,7 @@ public class VehicleTests : System.IDisposable
             zaobin z = point.AddComponent<zaobin>();
             z.shangxian = 5;
             z.AliveCount = 1;
-            z.enabled = false; // its spawning is job 21's
+            z.enabled = false; // its spawning is tested on its own
         });
         Host.LoadScene("GAME1");
         Host.Step();

@@ -135,7 +135,7 @@ public class WarBattleTests
 
     static void Pass() => Host.Run(0.5f, 0.25f); // one peidi AI pass
 
-    // Job 20: a pass captures an unguarded point and gives both sides destinations and targets.
+    // A pass captures an unguarded point and gives both sides destinations and targets.
     [Fact]
     public void AiPassCapturesAnUnguardedPointAndAssignsTargets()
     {
@@ -188,7 +188,7 @@ public class WarBattleTests
 
     // Planes within 100 m fire their air-to-air slots (1, 2) at each other unless flown by the
     // player or aimed more than 20 degrees off, and slot 0 at an enemy unit under them; a plane
-    // with nothing near holds fire (job 20, issue 6).
+    // with nothing near holds fire.
     [Fact]
     public void PlanesFireAtPlanesInRangeAndAtUnitsBelow()
     {
@@ -232,7 +232,7 @@ public class WarBattleTests
         Assert.Contains(a.GetComponent<AudioSource>().PlayedOneShots, c => c.name == "si4");
     }
 
-    // Job 21: point 0 fills to its cap of 5 soldiers of its owner's type, 2 planes and 4 tanks.
+    // Point 0 fills to its cap of 5 soldiers of its owner's type, 2 planes and 4 tanks.
     [Fact]
     public void PointFillsToItsCapWithPlanesAndTanks()
     {

@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// The war game's loading screen (job 18) and menu CAI (job 19).
+// The war game's loading screen and menu CAI.
 public class WarMenuTests
 {
     public WarMenuTests() { Host.Reset(); }
@@ -53,7 +53,7 @@ public class WarMenuTests
         return c;
     }
 
-    // Job 18: after 6 s the percentage shows, counts to 100 and CAI loads.
+    // After 6 s the percentage shows, counts to 100 and CAI loads.
     [Fact]
     public void LoadingScreenCountsToHundredAndLoadsMenu()
     {
@@ -74,7 +74,7 @@ public class WarMenuTests
         Assert.Equal("CAI", SceneManager.GetActiveScene().name);
     }
 
-    // Job 19: the settings apply and save; choosing a battle counts to 100% and loads it with cj.
+    // The settings apply and save; choosing a battle counts to 100% and loads it with cj.
     [Fact]
     public void MenuSettingsApplyAndChosenBattleLoads()
     {

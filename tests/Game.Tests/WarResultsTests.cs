@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// The war game's kills and notices (job 25), match end and results (job 26), music by scene (job 27).
+// The war game's kills and notices, match end and results, music by scene.
 public class WarResultsTests
 {
     public WarResultsTests() { Host.Reset(); }
@@ -135,7 +135,7 @@ public class WarResultsTests
 
     static string[] Row(Text t) => t.text.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 
-    // Job 25: a plane shot down counts under the active craft; its notice shows, then clears.
+    // A plane shot down counts under the active craft; its notice shows, then clears.
     [Fact]
     public void PlaneKillCountsAndItsNoticeFlashes()
     {
@@ -203,7 +203,7 @@ public class WarResultsTests
         Assert.DoesNotContain(Debug.messages, m => m.Contains("Exception"));
     }
 
-    // Job 26: the player's soldier takes the last enemy point in peidi's pass; jieju reads Win,
+    // The player's soldier takes the last enemy point in peidi's pass; jieju reads Win,
     // juben saves the counts and loads END, which shows the outcome and the counts; Replay, Back
     // and Next load their scenes.
     [Fact]
@@ -314,7 +314,7 @@ public class WarResultsTests
         return a.isPlaying ? a.clip.name : "";
     }
 
-    // Job 27: the music object lives through the scenes: menu music in CAI, battle music in a
+    // The music object lives through the scenes: menu music in CAI, battle music in a
     // battle, the win sting and menu music in END.
     [Fact]
     public void MusicFollowsTheScene()
