@@ -56,7 +56,7 @@ public class ButtonStateManager : MonoBehaviour {
 			//get record for this leve and campaign
 			userTimeRecord = PlayerPrefs.GetFloat ("userRecord_Level_" + _btnIndex +"_Campaign_"+ episodeManager.GetComponent<EpisodeSelectionManager>().campaignID);
 			//make sure that the value is not 0 by comparing it with 1
-			if(userTimeRecord <= (float)levelGoldTime && userTimeRecord > 1){
+			if(userTimeRecord <= levelGoldTime && userTimeRecord > 1){
 				medalTrophy.GetComponent<Renderer>().material = medalOnMat;
 				// Saves the medal flag for each qualifying level every time the button starts.
 				PlayerPrefs.SetInt ("haveGoldBadgeForCampaign_" + episodeManager.GetComponent<EpisodeSelectionManager>().campaignID + "_Level_" + _btnIndex, 1);

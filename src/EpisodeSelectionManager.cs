@@ -70,9 +70,9 @@ public class EpisodeSelectionManager : MonoBehaviour {
 	{
 		string time;
 
-		float _msec = Mathf.CeilToInt(_time);
+		float _totalSeconds = Mathf.CeilToInt(_time);
 
-		float seconds = Mathf.FloorToInt(_msec % 60);
+		float seconds = Mathf.FloorToInt(_totalSeconds % 60);
 		string secondsString;
 
 		if (seconds < 10)
@@ -84,7 +84,7 @@ public class EpisodeSelectionManager : MonoBehaviour {
 			secondsString = seconds.ToString();
 		}
 
-		int min = Mathf.FloorToInt((_msec / 60) % 60);
+		int min = Mathf.FloorToInt((_totalSeconds / 60) % 60);
 
 
 		if (_time > 1)

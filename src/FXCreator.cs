@@ -51,7 +51,7 @@ public class FXCreator : MonoBehaviour
 			creationPos = new Vector3 (-15f, 0.6f, -3f);
 		}
 		
-		GameObject tmpCloud = Instantiate(cloudFX[0], creationPos, Quaternion.Euler(0f,180f,0f)) as GameObject;
+		GameObject tmpCloud = Instantiate(cloudFX[0], creationPos, Quaternion.Euler(0f,180f,0f));
 		tmpCloud.name = "CloudFX";
 		
 		yield return new WaitForSeconds((cloudCreationDelay*1.2f));

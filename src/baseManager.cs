@@ -431,7 +431,7 @@ public class baseManager : MonoBehaviour
 	{
 		showSpyIconFlag = true;
 
-		GameObject sp = Instantiate(spyIcon, transform.position + new Vector3(0.6f, 0.2f, 0.6f), Quaternion.Euler(0f, 180f, 0f)) as GameObject;
+		GameObject sp = Instantiate(spyIcon, transform.position + new Vector3(0.6f, 0.2f, 0.6f), Quaternion.Euler(0f, 180f, 0f));
 		sp.name = "spyIcon_" + Random.Range(0, 1000);
 		
 		yield return new WaitForSeconds(4);
@@ -549,7 +549,7 @@ public class baseManager : MonoBehaviour
 		if (totalSelectedUnit > 0)
 		{
 			print ("troops created");
-			GameObject troop = Instantiate(troops, transform.position, Quaternion.Euler(new Vector3(0f, 0f, 0f))) as GameObject;
+			GameObject troop = Instantiate(troops, transform.position, Quaternion.Euler(new Vector3(0f, 0f, 0f)));
 			// The target and source come from the touch manager's static picks, not from this
 			// base.
 			troop.GetComponent<troopMover>().destination = globalTouchManager.objectTapped.transform;
@@ -605,20 +605,19 @@ public class baseManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The names are swapped: toID is the start base and fromID is the end base. The path is chosen
-	/// where the path's fromNodeID equals the start and its toNodeID equals the end. If no path
-	/// matches, the result is null.
+	/// The path is chosen where the path's fromNodeID equals the start base's node and its toNodeID
+	/// equals the end base's. If no path matches, the result is null.
 	/// </summary>
 	public Transform getPath(GameObject _end, GameObject _start)
 	{
-		int toID = _start.GetComponent<baseManager>().nodeID;
-		int fromID = _end.GetComponent<baseManager>().nodeID;
+		int startID = _start.GetComponent<baseManager>().nodeID;
+		int endID = _end.GetComponent<baseManager>().nodeID;
 
 		Transform tmpPath = null;
 
 		for (int i = 0; i < pathsToNodesInReach.Length; i++)
 		{
-			if (pathsToNodesInReach[i].GetComponent<pathManager>().fromNodeID == toID && pathsToNodesInReach[i].GetComponent<pathManager>().toNodeID == fromID)
+			if (pathsToNodesInReach[i].GetComponent<pathManager>().fromNodeID == startID && pathsToNodesInReach[i].GetComponent<pathManager>().toNodeID == endID)
 			{
 				tmpPath = pathsToNodesInReach[i].transform;
 			}

@@ -37,8 +37,7 @@ public class bonusInfoHolder : MonoBehaviour {
 		bonusTitleTable[18]= "Mind Freezer";
 
 		
-		string _bonusTitle = bonusTitleTable[_bonusID].ToString();
-		return _bonusTitle;
+		return bonusTitleTable[_bonusID].ToString();
 	}
 
 	/// <summary>
@@ -67,8 +66,7 @@ public class bonusInfoHolder : MonoBehaviour {
 		bonusInfoTable[17]= "Movement speed of enemy units greatly decrease for 15 seconds";
 		bonusInfoTable[18]= "Enemy A.I will not be able to do any attack for 15 seconds";
 		
-		string _bonusInfo = bonusInfoTable[_bonusID].ToString();
-		return _bonusInfo;
+		return bonusInfoTable[_bonusID].ToString();
 	}
 
 	

@@ -89,7 +89,7 @@ public class enemyMastermind : MonoBehaviour
 		int _power = _sender.baseCurrentPopulation / 2;
 		string _side = "Enemy";
 
-		GameObject troop = Instantiate(_sender.troops, _sender.transform.position, Quaternion.Euler(new Vector3(0f, 0f, 0f))) as GameObject;
+		GameObject troop = Instantiate(_sender.troops, _sender.transform.position, Quaternion.Euler(new Vector3(0f, 0f, 0f)));
 		troop.GetComponent<troopMover>().destination = _target.transform;
 		troop.GetComponent<troopMover>().startPoint = _sender.transform;
 		troop.GetComponent<troopMover>().troopPower = _power;

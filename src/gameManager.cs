@@ -58,8 +58,8 @@ public class gameManager : MonoBehaviour
     /// <summary>
     /// Clock work fields, kept as members and overwritten on every frame.
     /// </summary>
-    private float _restSeconds;
-    private float roundedRestSeconds;
+    private float _elapsedSeconds;
+    private float roundedElapsedSeconds;
     private float displaySeconds;
     private float displayMinutes;
     private string finalTimeOut;
@@ -220,16 +220,16 @@ public class gameManager : MonoBehaviour
     {
         if (!GameIsFinished)
         {
-            _restSeconds = Time.timeSinceLevelLoad;
+            _elapsedSeconds = Time.timeSinceLevelLoad;
         }
         else {
-            _restSeconds = gameFinishTime;
+            _elapsedSeconds = gameFinishTime;
         }
 
         // Ceiling rounds up, so 0.2 s shows "00 : 01" and 61.0 s shows "01 : 01".
-        roundedRestSeconds = Mathf.CeilToInt(_restSeconds);
-        displaySeconds = roundedRestSeconds % 60;
-        displayMinutes = Mathf.Floor(roundedRestSeconds / 60);
+        roundedElapsedSeconds = Mathf.CeilToInt(_elapsedSeconds);
+        displaySeconds = roundedElapsedSeconds % 60;
+        displayMinutes = Mathf.Floor(roundedElapsedSeconds / 60);
 
         // Minutes and seconds are floats, and 00 pads them to two digits, e.g. 125 s gives "02 :
         // 05".

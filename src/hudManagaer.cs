@@ -54,13 +54,13 @@ public class hudManagaer : MonoBehaviour {
 	void Start(){
 		// Moves the HUD sideways to fit wide screens; example 16:9 (1.78) gives 8.88 + 0.11 * 3.4
 		// = 9.25. Ratios below 1.5 or above 1.78 keep the scene position.
-		float actualRatio2 = (float)Screen.width / (float)Screen.height;
-		if(actualRatio2 <= 1.67f && actualRatio2 >= 1.6f){
+		float actualRatio = (float)Screen.width / Screen.height;
+		if(actualRatio <= 1.67f && actualRatio >= 1.6f){
 			transform.localPosition = new Vector3(8.88f, transform.localPosition.y, transform.localPosition.z);
-			}else if(actualRatio2 > 1.67f && actualRatio2 <= 1.78f){
-			transform.localPosition = new Vector3(8.88f + (actualRatio2-1.67f) * 3.4f, transform.localPosition.y, transform.localPosition.z);
-			}else if(actualRatio2 >= 1.5f && actualRatio2 <= 1.6f){
-			transform.localPosition = new Vector3(8.88f - (1.67f - actualRatio2) * 3f, transform.localPosition.y, transform.localPosition.z);
+			}else if(actualRatio > 1.67f && actualRatio <= 1.78f){
+			transform.localPosition = new Vector3(8.88f + (actualRatio-1.67f) * 3.4f, transform.localPosition.y, transform.localPosition.z);
+			}else if(actualRatio >= 1.5f && actualRatio <= 1.6f){
+			transform.localPosition = new Vector3(8.88f - (1.67f - actualRatio) * 3f, transform.localPosition.y, transform.localPosition.z);
 			}
 	}
 	// Update is called once per frame
@@ -70,9 +70,9 @@ public class hudManagaer : MonoBehaviour {
 		// frame.
 		StartCoroutine(touchManager());
 		if(soundEnable){
-			soundButton.GetComponent<Renderer>().material.mainTexture = (Texture2D)soundBtnTextures[0];
+			soundButton.GetComponent<Renderer>().material.mainTexture = soundBtnTextures[0];
 		}else{
-			soundButton.GetComponent<Renderer>().material.mainTexture = (Texture2D)soundBtnTextures[1];
+			soundButton.GetComponent<Renderer>().material.mainTexture = soundBtnTextures[1];
 		}
 		//PAUSE BUTTON
 		if (Input.GetKeyDown(KeyCode.Escape)){
@@ -217,9 +217,8 @@ public class hudManagaer : MonoBehaviour {
 		}
 	}
 	void playSfx(AudioClip _sfx){
-		AudioSource myAudioSource = GetComponent<AudioSource>();
 		// Lets effects from this source play even when the listener volume is 0 while paused.
-		myAudioSource.ignoreListenerVolume = true;
+		GetComponent<AudioSource>().ignoreListenerVolume = true;
 		GetComponent<AudioSource>().PlayOneShot(_sfx);
 	}
 	void touchRecolor(GameObject _obj){

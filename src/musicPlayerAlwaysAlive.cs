@@ -15,7 +15,7 @@ public class musicPlayerAlwaysAlive : MonoBehaviour
 
             initFirstInstance = true;
 
-            GameObject _music = Instantiate(musicPlayerObject, transform.position, transform.rotation) as GameObject;
+            GameObject _music = Instantiate(musicPlayerObject, transform.position, transform.rotation);
             _music.name = "musicPlayerStatic";
             // Kept across scene loads; musicPlayer on it turns playback on and off per scene.
             DontDestroyOnLoad(_music);

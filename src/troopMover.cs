@@ -238,10 +238,9 @@ public class troopMover : MonoBehaviour {
 				globalTouchManagerGO.GetComponent<globalTouchManager>().deactiveSelection();
 			}
 			
-			// Scales the survivors back to real units. The cast applies only to
-			// _baseFortification, and the product must not be zero. From the example above, 25 / 4
-			// = 6.
-			_dest.gameObject.GetComponent<baseManager>().baseCurrentPopulation /= (int) _baseFortification * _defenceMutliplyer;	//for additional safety	
+			// Scales the survivors back to real units; the product must not be zero. From the example
+			// above, 25 / 4 = 6.
+			_dest.gameObject.GetComponent<baseManager>().baseCurrentPopulation /= _baseFortification * _defenceMutliplyer;	//for additional safety	
 			if(troopAlliance == troopSide.player) {
 				showUnitsInsideBaseForGlance(_dest.gameObject);
 				// Only player attacks record kills. Losses count only when the defender was the
@@ -499,7 +498,7 @@ public class troopMover : MonoBehaviour {
 	/// halved attack.
 	/// </summary>
 	void createRetreatTextMesh(GameObject _targetBase, int _unitDestroyed) {
-		GameObject retreatTextMesh = Instantiate(retreatFX, _targetBase.transform.position, Quaternion.Euler(90, 0, 0)) as GameObject;
+		GameObject retreatTextMesh = Instantiate(retreatFX, _targetBase.transform.position, Quaternion.Euler(90, 0, 0));
         retreatTextMesh.name = "RetreatText";
 		retreatTextMesh.GetComponent<globalTextMeshManager>().textOutput = _unitDestroyed + " Killed in Retreat!";
 	}

@@ -257,8 +257,7 @@ public class winPlane : MonoBehaviour {
 			//convert game over time to minute and second
 			float gameFinishTimeWhole = Mathf.CeilToInt(gameManager.gameFinishTime);
 			// Example: 135 s shows "02 : 15".
-			string gameFinishTimeStr = string.Format("{0:00} : {1:00}", Mathf.FloorToInt(gameFinishTimeWhole / 60), gameFinishTimeWhole % 60);
-			battleDuration.GetComponent<TextMesh>().text = gameFinishTimeStr.ToString();
+			battleDuration.GetComponent<TextMesh>().text = string.Format("{0:00} : {1:00}", Mathf.FloorToInt(gameFinishTimeWhole / 60), gameFinishTimeWhole % 60);
 			//------
 			unitDestroyedText.GetComponent<TextMesh>().text = gameManager.unitDestroyed.ToString();
 			unitLostText.GetComponent<TextMesh>().text = gameManager.unitLost.ToString();
@@ -293,10 +292,10 @@ public class winPlane : MonoBehaviour {
 				//normalized money earned by using a range-----
 				if(moneyCollected < 0){
 					// Range with int arguments excludes the maximum, so this gives 10 to 69.
-					moneyCollected = (int)UnityEngine.Random.Range(10, 70);
+					moneyCollected = UnityEngine.Random.Range(10, 70);
 				}
 				if(moneyCollected > 1200){
-					moneyCollected = 1200 - (int)UnityEngine.Random.Range(5, 75);
+					moneyCollected = 1200 - UnityEngine.Random.Range(5, 75);
 				}
 				//---------------------------------------------
 				//you can not earn money for going back to campaign more than once 
@@ -370,7 +369,7 @@ public class winPlane : MonoBehaviour {
 				rankManager.updateRankState (experienceGained + PlayerPrefs.GetInt("userExperience"));
 				currentRankText.GetComponent<TextMesh>().text = PlayerPrefs.GetString("currentRank");
 				// rankIndex must stay within the rankTextures array.
-				rankIcon.GetComponent<Renderer>().material.mainTexture = (Texture)rankTextures[PlayerPrefs.GetInt("rankIndex")];
+				rankIcon.GetComponent<Renderer>().material.mainTexture = rankTextures[PlayerPrefs.GetInt("rankIndex")];
 				//-------------------------------------
 				//save user rank and money into PlayerPref
 				PlayerPrefs.SetInt("userMoney", PlayerPrefs.GetInt("userMoney") + (int)moneyCollected);
