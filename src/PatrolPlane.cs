@@ -55,9 +55,9 @@ public class PatrolPlane : MonoBehaviour {
 
 	
 	//延时后扣除生命值
-	IEnumerator shanhai(float a)
+	IEnumerator shanhai(float delay)
     {
-        yield return new WaitForSeconds(a);
+        yield return new WaitForSeconds(delay);
         GameObject.Find("xue").GetComponent<geise>().life-= Random.Range(5,10);
         yici = true;
     }

@@ -10,13 +10,13 @@ public class caidan : MonoBehaviour {
 	public string[] zhong;
 	public string[] ying;
 	int jindu;
-	int a1;
+	int levelToLoad;
 	public Image[] wuqi;
 	bool tizhi=true;
 	public GameObject jindutiao;
 
-	public void fangyin(AudioClip bbc){
-		this.GetComponent<AudioSource> ().PlayOneShot (bbc);
+	public void fangyin(AudioClip clip){
+		this.GetComponent<AudioSource> ().PlayOneShot (clip);
 	}
 	/// <summary>
 	/// Picks the weapon name for achievement a by category in blocks of five: 0-5 soldier uses
@@ -172,7 +172,7 @@ public class caidan : MonoBehaviour {
 		jindutiao.SetActive (true);
 		// Only records the level; Update drives the counter and starts the load once the loading
 		// text is active.
-		a1 = a;
+		levelToLoad = a;
 	}
 
 	public void ping(){
@@ -321,7 +321,7 @@ public class caidan : MonoBehaviour {
 				// Clearing this flag stops further counting and keeps the coroutine from being
 				// started again on later frames.
 				tizhi = false;
-				StartCoroutine (zairucai(a1));
+				StartCoroutine (zairucai(levelToLoad));
 			}
 			jindutiao.GetComponent<Text> ().text = jindu.ToString () + "%";
 		}

@@ -128,8 +128,7 @@ public class feixing : MonoBehaviour {
         {
             zhuan = true;
             IsRandomMoving = true;
-            int j = Random.Range(0, 2);
-            if(j > 0)
+            if (Random.Range(0, 2) > 0)
             {
                 fangx *= 1;
             }
@@ -170,8 +169,7 @@ public class feixing : MonoBehaviour {
                 {
                     zhuan = true;
                     IsRandomMoving = false;
-                    int j = Random.Range(0, 2);
-                    if (j > 0)
+                    if (Random.Range(0, 2) > 0)
                     {
                         fangx *= 1;
                     }

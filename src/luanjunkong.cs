@@ -126,19 +126,19 @@ public class luanjunkong : MonoBehaviour
                 {
                     animator.SetBool("Fire1", true);
                     muzzle.Play();
-                    GameObject ddd = Instantiate(zidanyukou[0], zidanyukou[1].transform);
+                    GameObject bullet = Instantiate(zidanyukou[0], zidanyukou[1].transform);
                     // The aim point is the target plus its up vector plus a sideways offset from
                     // -3 to 2 (the int overload of Random.Range excludes the upper bound), so
                     // shots spread around the target.
-                    ddd.GetComponent<Rigidbody>().velocity = (((dijun.position - ddd.transform.position)+ (dijun.transform.up+Random.Range(-3, 3)*transform.right))).normalized * 50;
-                    ddd.transform.parent = null;
-                    Destroy(ddd, 3f);
+                    bullet.GetComponent<Rigidbody>().velocity = (((dijun.position - bullet.transform.position)+ (dijun.transform.up+Random.Range(-3, 3)*transform.right))).normalized * 50;
+                    bullet.transform.parent = null;
+                    Destroy(bullet, 3f);
                     GetComponent<AudioSource>().PlayOneShot(sile[4]);
                 }
                 // Values 6 to 9 out of 0 to 9 give a grenade about 40% of the time, only within 50
                 // units and while shoulei is above zero.
-                int aaa = Random.Range(0, 10);
-                if (Vector3.Distance(dijun.position, transform.position) < 50 && shoulei > 0 && aaa > 5)
+                int grenadeRoll = Random.Range(0, 10);
+                if (Vector3.Distance(dijun.position, transform.position) < 50 && shoulei > 0 && grenadeRoll > 5)
                 {
                     GameObject dan = Instantiate(zidanyukou[2], transform.position + transform.forward + transform.up,
                        transform.rotation);
@@ -226,10 +226,10 @@ public class luanjunkong : MonoBehaviour
 
         dalis = 0;
         GameObject.Find("judian" + guishu).GetComponent<zaobin>().AliveCount--;
-        int aaa = Random.Range(1, 5);
+        int deathIndex = Random.Range(1, 5);
         animator.SetFloat("Vertical", 0f);
         animator.SetBool("Fire1", false);
-        animator.SetBool("Death" + aaa, true);
+        animator.SetBool("Death" + deathIndex, true);
         GetComponent<CharacterController>().enabled = false;
         GetComponent<CapsuleCollider>().enabled = false;
         GetComponent<CharacterMotor>().enabled = false;
@@ -299,21 +299,21 @@ public class luanjunkong : MonoBehaviour
                     StartCoroutine(waitbool());
                     keshe = false;
                     muzzle.Play();
-                    GameObject ddd = Instantiate(zidanyukou[0], zidanyukou[1].transform);
+                    GameObject bullet = Instantiate(zidanyukou[0], zidanyukou[1].transform);
                     Ray ray = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2, 0)); //打出一条射线
                     RaycastHit hit;
                     // The hit point is used only when the main camera is parented to this soldier;
                     // otherwise the bullet flies along the camera forward.
                     if (Physics.Raycast(ray, out hit, 2000f) && Camera.main.transform.parent == transform)
                     {
-                        ddd.GetComponent<Rigidbody>().velocity = (hit.point - ddd.transform.position).normalized * 50;
+                        bullet.GetComponent<Rigidbody>().velocity = (hit.point - bullet.transform.position).normalized * 50;
                     }
                     else
                     {
-                        ddd.GetComponent<Rigidbody>().velocity = Camera.main.transform.forward * 50;
+                        bullet.GetComponent<Rigidbody>().velocity = Camera.main.transform.forward * 50;
                     }
-                    ddd.transform.parent = null;
-                    Destroy(ddd, 3f);
+                    bullet.transform.parent = null;
+                    Destroy(bullet, 3f);
                     GetComponent<AudioSource>().PlayOneShot(sile[4]);
                 }
             }
@@ -346,7 +346,7 @@ public class luanjunkong : MonoBehaviour
             }
             else if (Input.GetKeyUp(KeyCode.U) && fang > 0) //反装甲弹
             {
-                GameObject dan = Instantiate(zidanyukou[5], transform.position + transform.forward + transform.up,
+                Instantiate(zidanyukou[5], transform.position + transform.forward + transform.up,
                     transform.rotation);
                 fang--;
             }
@@ -359,7 +359,7 @@ public class luanjunkong : MonoBehaviour
             }
             else if (Input.GetKeyUp(KeyCode.O) && fang > 0) //高爆弹
             {
-                GameObject dan = Instantiate(zidanyukou[7], transform.position + transform.forward + transform.up,
+                Instantiate(zidanyukou[7], transform.position + transform.forward + transform.up,
                     zidanyukou[7].transform.rotation);
                 fang--;
             }
@@ -410,20 +410,20 @@ public class luanjunkong : MonoBehaviour
                     wait1 = true;
                     dijun = null;
                     animator.SetFloat("Vertical", 0f);
-                    int aa = Random.Range(0, 4);
-                    if (aa == 0)
+                    int quadrant = Random.Range(0, 4);
+                    if (quadrant == 0)
                     {
                         tar = new Vector3(transform.position.x + Random.Range(20f, 30f), transform.position.y, transform.position.z + Random.Range(20f, 30f));
                     }
-                    else if (aa == 1)
+                    else if (quadrant == 1)
                     {
                         tar = new Vector3(transform.position.x + Random.Range(-30f, -20f), transform.position.y, transform.position.z + Random.Range(20f, 30f));
                     }
-                    else if (aa == 2)
+                    else if (quadrant == 2)
                     {
                         tar = new Vector3(transform.position.x + Random.Range(20f, 30f), transform.position.y, transform.position.z + Random.Range(-30f, -20f));
                     }
-                    else if (aa == 3)
+                    else if (quadrant == 3)
                     {
                         tar = new Vector3(transform.position.x + Random.Range(-30f, -20f), transform.position.y, transform.position.z + Random.Range(-30f, -20f));
                     }
@@ -448,20 +448,20 @@ public class luanjunkong : MonoBehaviour
                     }
                     if (kaojin == null)
                     {
-                        int rt = Random.Range(0, 4);
-                        if (rt == 0)
+                        int quadrant = Random.Range(0, 4);
+                        if (quadrant == 0)
                         {
                             tar = new Vector3(transform.position.x + Random.Range(20f, 30f), transform.position.y, transform.position.z + Random.Range(20f, 30f));
                         }
-                        else if (rt == 1)
+                        else if (quadrant == 1)
                         {
                             tar = new Vector3(transform.position.x + Random.Range(-30f, -20f), transform.position.y, transform.position.z + Random.Range(20f, 30f));
                         }
-                        else if (rt == 2)
+                        else if (quadrant == 2)
                         {
                             tar = new Vector3(transform.position.x + Random.Range(20f, 30f), transform.position.y, transform.position.z + Random.Range(-30f, -20f));
                         }
-                        else if (rt == 3)
+                        else if (quadrant == 3)
                         {
                             tar = new Vector3(transform.position.x + Random.Range(-30f, -20f), transform.position.y, transform.position.z + Random.Range(-30f, -20f));
                         }
@@ -518,20 +518,20 @@ public class luanjunkong : MonoBehaviour
                     wait1 = true;
                     dijun = null;
                     animator.SetFloat("Vertical", 0f);
-                    int aaa = Random.Range(0, 4);
-                    if (aaa == 0)
+                    int quadrant = Random.Range(0, 4);
+                    if (quadrant == 0)
                     {
                         tar = new Vector3(transform.position.x + Random.Range(20f, 30f), transform.position.y, transform.position.z + Random.Range(20f, 30f));
                     }
-                    else if (aaa == 1)
+                    else if (quadrant == 1)
                     {
                         tar = new Vector3(transform.position.x + Random.Range(-30f, -20f), transform.position.y, transform.position.z + Random.Range(20f, 30f));
                     }
-                    else if (aaa == 2)
+                    else if (quadrant == 2)
                     {
                         tar = new Vector3(transform.position.x + Random.Range(20f, 30f), transform.position.y, transform.position.z + Random.Range(-30f, -20f));
                     }
-                    else if (aaa == 3)
+                    else if (quadrant == 3)
                     {
                         tar = new Vector3(transform.position.x + Random.Range(-30f, -20f), transform.position.y, transform.position.z + Random.Range(-30f, -20f));
                     }
@@ -603,20 +603,20 @@ public class luanjunkong : MonoBehaviour
                         wait1 = true;
                         dijun = null;
                         animator.SetFloat("Vertical", 0f);
-                        int aa = Random.Range(0, 4);
-                        if (aa == 0)
+                        int quadrant = Random.Range(0, 4);
+                        if (quadrant == 0)
                         {
                             tar = new Vector3(transform.position.x + Random.Range(20f, 30f), transform.position.y, transform.position.z + Random.Range(20f, 30f));
                         }
-                        else if (aa == 1)
+                        else if (quadrant == 1)
                         {
                             tar = new Vector3(transform.position.x + Random.Range(-30f, -20f), transform.position.y, transform.position.z + Random.Range(20f, 30f));
                         }
-                        else if (aa == 2)
+                        else if (quadrant == 2)
                         {
                             tar = new Vector3(transform.position.x + Random.Range(20f, 30f), transform.position.y, transform.position.z + Random.Range(-30f, -20f));
                         }
-                        else if (aa == 3)
+                        else if (quadrant == 3)
                         {
                             tar = new Vector3(transform.position.x + Random.Range(-30f, -20f), transform.position.y, transform.position.z + Random.Range(-30f, -20f));
                         }

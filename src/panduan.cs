@@ -25,12 +25,12 @@ public class panduan : MonoBehaviour
         {
             if (PlayerPrefs.GetInt("cj") != -1)
             {
-                int ss = PlayerPrefs.GetInt("cj");
-                ss++;
+                int nextCj = PlayerPrefs.GetInt("cj");
+                nextCj++;
                 // Each tier unlocks only once, because its "wujieN" flag is set to "jie" in the
                 // same branch. A win that repeats this battle after that flag is set skips the
                 // unlock and the icons.
-                if (ss == 1 && PlayerPrefs.GetString("wujie1") != "jie")
+                if (nextCj == 1 && PlayerPrefs.GetString("wujie1") != "jie")
                 {
                     PlayerPrefs.SetInt("whi11", 1);
                     PlayerPrefs.SetInt("whi21", 5);
@@ -43,7 +43,7 @@ public class panduan : MonoBehaviour
                     aa1[18].gameObject.SetActive(true);
                     aa1[26].gameObject.SetActive(true);
                 }
-                else if (ss == 2 && PlayerPrefs.GetString("wujie2") != "jie")
+                else if (nextCj == 2 && PlayerPrefs.GetString("wujie2") != "jie")
                 {
                     PlayerPrefs.SetInt("whi11", 2);
                     PlayerPrefs.SetInt("whi21", 5);
@@ -55,7 +55,7 @@ public class panduan : MonoBehaviour
                     aa1[19].gameObject.SetActive(true);
                     aa1[23].gameObject.SetActive(true); 
                 }
-                else if (ss == 3 && PlayerPrefs.GetString("wujie3") != "jie")
+                else if (nextCj == 3 && PlayerPrefs.GetString("wujie3") != "jie")
                 {
                     PlayerPrefs.SetInt("whi11", 3);
                     PlayerPrefs.SetInt("whi21", 5);
@@ -66,7 +66,7 @@ public class panduan : MonoBehaviour
                     aa1[13].gameObject.SetActive(true);
                     aa1[20].gameObject.SetActive(true); 
                 }
-                else if (ss == 4 && PlayerPrefs.GetString("wujie4") != "jie")
+                else if (nextCj == 4 && PlayerPrefs.GetString("wujie4") != "jie")
                 {
                     PlayerPrefs.SetInt("whi21", 6);
                     PlayerPrefs.SetInt("whi31", 11);
@@ -76,7 +76,7 @@ public class panduan : MonoBehaviour
                     aa1[16].gameObject.SetActive(true);
                     aa1[21].gameObject.SetActive(true);
                 }
-                else if (ss == 5 && PlayerPrefs.GetString("wujie5") != "jie")
+                else if (nextCj == 5 && PlayerPrefs.GetString("wujie5") != "jie")
                 {
                     PlayerPrefs.SetInt("whi41", 14);
                     PlayerPrefs.SetInt("whi51", 17);
@@ -84,9 +84,9 @@ public class panduan : MonoBehaviour
                     aa1[24].gameObject.SetActive(true);
                     aa1[27].gameObject.SetActive(true);
                 }
-                // ss is cj+1, so cj values 0 to 4 show the next-battle button. Any higher value,
+                // nextCj is cj+1, so cj values 0 to 4 show the next-battle button. Any higher value,
                 // or a cj of -1, leaves it hidden.
-                if (ss < 6 && PlayerPrefs.GetInt("cj") != -1)
+                if (nextCj < 6 && PlayerPrefs.GetInt("cj") != -1)
                 {
                     anniu[0].SetActive(true);
                 }
@@ -94,7 +94,7 @@ public class panduan : MonoBehaviour
                 // battle whose cj is below cjj leaves it as it is.
                 if (PlayerPrefs.GetInt("cj") >= PlayerPrefs.GetInt("cjj"))
                 {
-                    PlayerPrefs.SetInt("cjj", ss);
+                    PlayerPrefs.SetInt("cjj", nextCj);
                 }
             }
         }
@@ -200,9 +200,9 @@ public class panduan : MonoBehaviour
     {
         // This advances cj and saves it before loading, so the next screen reads the new battle
         // number.
-        int aa = PlayerPrefs.GetInt("cj");
-        aa++;
-        PlayerPrefs.SetInt("cj", aa);
-        Application.LoadLevel("GAME"+aa.ToString());
+        int cj = PlayerPrefs.GetInt("cj");
+        cj++;
+        PlayerPrefs.SetInt("cj", cj);
+        Application.LoadLevel("GAME"+cj.ToString());
     }
 }

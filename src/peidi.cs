@@ -24,8 +24,8 @@ public class peidi : MonoBehaviour
     public AudioClip[] yinxiao;
     public string[] juming;
     private bool ting;
-    private int aa;
-    private int aa1;
+    private int count;
+    private int farCount;
     private int jilu;
     private bool huan;
     private bool huan1;
@@ -99,12 +99,12 @@ public class peidi : MonoBehaviour
                     {
                         if (Vector3.Distance(difei[i].transform.position, youfei[ii].transform.position) < 100f)//还在100米之内
                         {
-                            // miaozhun is pointed at the opponent. Its yaw, compared with the
+                            // Crosshair is pointed at the opponent. Its yaw, compared with the
                             // plane's own yaw below, gives the aiming error.
                             difei[i].GetComponent<feixing>().Crosshair.LookAt(youfei[ii].transform.position);
                             youfei[ii].GetComponent<feixing>().Crosshair.LookAt(difei[i].transform.position);
                             // Fires only when the yaw difference is under 20 degrees and this
-                            // plane's cao flag is off. The difference is taken the short way round,
+                            // plane's IsManual flag is off. The difference is taken the short way round,
                             // so headings on either side of 0/360 (for example 355 and 5) are 10 apart.
                             if (Mathf.Abs(Mathf.DeltaAngle(difei[i].GetComponent<feixing>().Crosshair.eulerAngles.y, difei[i].transform.eulerAngles.y)) < 20 && !difei[i].GetComponent<feixing>().IsManual)//如果对准方向向正负20度
                             {
@@ -146,27 +146,27 @@ public class peidi : MonoBehaviour
                     judian[i].GetComponent<zaobin>().shou = false;
                 }
             }
-            // aa1 counts the owning side's soldiers that are more than 20 m from this point.
+            // farCount counts the owning side's soldiers that are more than 20 m from this point.
             // When all of them are that far away the guard flag clears.
-            aa1 = 0;
+            farCount = 0;
             for (int ii = 0; ii < youjun.Length; ii++)
             {
                 if (Vector3.Distance(youjun[ii].transform.position, judian[i].transform.position) > 20 && judian[i].GetComponent<zaobin>().UnitTypeIndex == 1)
                 {
-                    aa1 = aa1 + 1;
-                    if (aa1 == youjun.Length)
+                    farCount = farCount + 1;
+                    if (farCount == youjun.Length)
                     {
                         judian[i].GetComponent<zaobin>().shou = false;
                     }
                 }
             }
-            aa1 = 0;
+            farCount = 0;
             for (int ii = 0; ii < dijun.Length; ii++)
             {
                 if (Vector3.Distance(dijun[ii].transform.position, judian[i].transform.position) > 20 && judian[i].GetComponent<zaobin>().UnitTypeIndex == 0)
                 {
-                    aa1 = aa1 + 1;
-                    if (aa1 == dijun.Length)
+                    farCount = farCount + 1;
+                    if (farCount == dijun.Length)
                     {
                         judian[i].GetComponent<zaobin>().shou = false;
                     }
@@ -562,22 +562,22 @@ public class peidi : MonoBehaviour
         {
             if (!dijun[i].GetComponent<luanjunkong>().death)
             {
-                // aa is reused as a scratch counter all through Update and reset to 0 between
+                // count is reused as a scratch counter all through Update and reset to 0 between
                 // uses.
-                aa = aa + 1;
+                count = count + 1;
             }
         }
         if (PlayerPrefs.GetInt("language") == 0)
         {
-            renshu[0].text = aa.ToString() + "  佣兵";
+            renshu[0].text = count.ToString() + "  佣兵";
         }
         else if (PlayerPrefs.GetInt("language") == 1)
         {
-            renshu[0].text = aa.ToString() + "  Soldier";
+            renshu[0].text = count.ToString() + "  Soldier";
         }
-        aa = 0;
+        count = 0;
         // Counts the soldiers under direct control (caokong). If any living uncontrolled soldier
-        // is not in daiming, aa becomes -1 and the status shows "stop". The -1 skips both status
+        // is not in daiming, count becomes -1 and the status shows "stop". The -1 skips both status
         // branches below.
         for (int i = 0; i < dijun.Length; i++)
         {
@@ -585,7 +585,7 @@ public class peidi : MonoBehaviour
             {
                 if (dijun[i].GetComponent<luanjunkong>().caokong)
                 {
-                    aa = aa + 1;
+                    count = count + 1;
                 }
                 else
                 {
@@ -599,7 +599,7 @@ public class peidi : MonoBehaviour
                         {
                             renshu[1].text = "Soldier:stop";
                         }
-                        aa = -1;
+                        count = -1;
                         // "zong" holds the squad mode: 0 no soldier view, 1 free, 2 together, 3
                         // stop. The cue sound plays only when the mode changes, not every frame.
                         if (PlayerPrefs.GetInt("zong") != 3)
@@ -613,7 +613,7 @@ public class peidi : MonoBehaviour
             }
         }
         // More than one controlled soldier means the whole squad follows as one.
-        if (aa > 1)
+        if (count > 1)
         {
             if (PlayerPrefs.GetInt("zong") != 2)
             {
@@ -638,7 +638,7 @@ public class peidi : MonoBehaviour
                 renshu[1].text = "Soldier:follow";
             }
         }
-        else if (aa >= 0 && aa <= 1 && dijun.Length > 1)
+        else if (count >= 0 && count <= 1 && dijun.Length > 1)
         {
 
             if (PlayerPrefs.GetInt("language") == 0)
@@ -713,17 +713,17 @@ public class peidi : MonoBehaviour
             }
             PlayerPrefs.SetInt("zong", 1);
         }
-        aa = 0;
+        count = 0;
         for (int i = 0; i < judian.Length; i++)
         {
             if (judian[i].GetComponent<zaobin>().UnitTypeIndex == 1)
             {
-                aa = aa + 1;
+                count = count + 1;
             }
         }
         // Five is the point count. Holding all five for one side ends the match once. "jieju"
         // keeps the result text for the end screen.
-        if (aa == 5)
+        if (count == 5)
         {
             if (!ting)
             {
@@ -739,31 +739,31 @@ public class peidi : MonoBehaviour
                 ting = true;
             }
         }
-        aa = 0;
+        count = 0;
         for (int i = 0; i < youjun.Length; i++)
         {
             if (!youjun[i].GetComponent<luanjunkong>().death)
             {
-                aa = aa + 1;
+                count = count + 1;
             }
         }
         if (PlayerPrefs.GetInt("language") == 0)
         {
-            renshu[3].text = "蓝军  " + aa.ToString();
+            renshu[3].text = "蓝军  " + count.ToString();
         }
         else if (PlayerPrefs.GetInt("language") == 1)
         {
-            renshu[3].text = "blue  " + aa.ToString();
+            renshu[3].text = "blue  " + count.ToString();
         }
-        aa = 0;
+        count = 0;
         for (int i = 0; i < judian.Length; i++)
         {
             if (judian[i].GetComponent<zaobin>().UnitTypeIndex == 0)
             {
-                aa = aa + 1;
+                count = count + 1;
             }
         }
-        if (aa == 5)
+        if (count == 5)
         {
             if (!ting)
             {
@@ -779,7 +779,7 @@ public class peidi : MonoBehaviour
                 ting = true;
             }
         }
-        aa = 0;
+        count = 0;
         // Q hands control to another living soldier, chosen at random. Up to 100 tries are made,
         // so the switch can fail quietly when few soldiers are alive.
         if (kanbin.gameObject.activeSelf && Input.GetKeyUp(KeyCode.Q))
@@ -924,67 +924,67 @@ public class peidi : MonoBehaviour
                     {
                         if (i != PlayerPrefs.GetInt("att2"))
                         {
-                            string aa4 = string.Empty;
+                            string attackName = string.Empty;
                             if (i == 0)
                             {
                                 if (PlayerPrefs.GetInt("language") == 0)
                                 {
-                                    aa4 = juming[i];
+                                    attackName = juming[i];
                                 }
                                 else if (PlayerPrefs.GetInt("language") == 1)
                                 {
-                                    aa4 = juming[i+5];
+                                    attackName = juming[i+5];
                                 }
                             }
                             else if (i == 1)
                             {
                                 if (PlayerPrefs.GetInt("language") == 0)
                                 {
-                                    aa4 = juming[i];
+                                    attackName = juming[i];
                                 }
                                 else if (PlayerPrefs.GetInt("language") == 1)
                                 {
-                                    aa4 = juming[i + 5];
+                                    attackName = juming[i + 5];
                                 }
                             }
                             else if (i == 2)
                             {
                                 if (PlayerPrefs.GetInt("language") == 0)
                                 {
-                                    aa4 = juming[i];
+                                    attackName = juming[i];
                                 }
                                 else if (PlayerPrefs.GetInt("language") == 1)
                                 {
-                                    aa4 = juming[i + 5];
+                                    attackName = juming[i + 5];
                                 }
                             }
                             else if (i == 3)
                             {
                                 if (PlayerPrefs.GetInt("language") == 0)
                                 {
-                                    aa4 = juming[i];
+                                    attackName = juming[i];
                                 }
                                 else if (PlayerPrefs.GetInt("language") == 1)
                                 {
-                                    aa4 = juming[i + 5];
+                                    attackName = juming[i + 5];
                                 }
                             }
                             else if (i == 4)
                             {
                                 if (PlayerPrefs.GetInt("language") == 0)
                                 {
-                                    aa4 = juming[i];
+                                    attackName = juming[i];
                                 }
                                 else if (PlayerPrefs.GetInt("language") == 1)
                                 {
-                                    aa4 = juming[i + 5];
+                                    attackName = juming[i + 5];
                                 }
                             }
 
                             // "att" holds the display name and "atta" the object name of the
                             // attack target. "att2" holds the index that the next J press steps
                             // from.
-                            PlayerPrefs.SetString("att", aa4);
+                            PlayerPrefs.SetString("att", attackName);
                             PlayerPrefs.SetString("atta", judian[i].name);
                             PlayerPrefs.SetInt("att2", i);
                             break;
@@ -997,63 +997,63 @@ public class peidi : MonoBehaviour
                     {
                         if (i > PlayerPrefs.GetInt("att2"))
                         {
-                            string aa4 = string.Empty;
+                            string attackName = string.Empty;
                             if (i == 0)
                             {
                                 if (PlayerPrefs.GetInt("language") == 0)
                                 {
-                                    aa4 = juming[i];
+                                    attackName = juming[i];
                                 }
                                 else if (PlayerPrefs.GetInt("language") == 1)
                                 {
-                                    aa4 = juming[i + 5];
+                                    attackName = juming[i + 5];
                                 }
                             }
                             else if (i == 1)
                             {
                                 if (PlayerPrefs.GetInt("language") == 0)
                                 {
-                                    aa4 = juming[i];
+                                    attackName = juming[i];
                                 }
                                 else if (PlayerPrefs.GetInt("language") == 1)
                                 {
-                                    aa4 = juming[i + 5];
+                                    attackName = juming[i + 5];
                                 }
                             }
                             else if (i == 2)
                             {
                                 if (PlayerPrefs.GetInt("language") == 0)
                                 {
-                                    aa4 = juming[i];
+                                    attackName = juming[i];
                                 }
                                 else if (PlayerPrefs.GetInt("language") == 1)
                                 {
-                                    aa4 = juming[i + 5];
+                                    attackName = juming[i + 5];
                                 }
                             }
                             else if (i == 3)
                             {
                                 if (PlayerPrefs.GetInt("language") == 0)
                                 {
-                                    aa4 = juming[i];
+                                    attackName = juming[i];
                                 }
                                 else if (PlayerPrefs.GetInt("language") == 1)
                                 {
-                                    aa4 = juming[i + 5];
+                                    attackName = juming[i + 5];
                                 }
                             }
                             else if (i == 4)
                             {
                                 if (PlayerPrefs.GetInt("language") == 0)
                                 {
-                                    aa4 = juming[i];
+                                    attackName = juming[i];
                                 }
                                 else if (PlayerPrefs.GetInt("language") == 1)
                                 {
-                                    aa4 = juming[i + 5];
+                                    attackName = juming[i + 5];
                                 }
                             }
-                            PlayerPrefs.SetString("att", aa4);
+                            PlayerPrefs.SetString("att", attackName);
                             PlayerPrefs.SetString("atta", judian[i].name);
                             PlayerPrefs.SetInt("att2", i);
                             break;
@@ -1093,7 +1093,7 @@ public class peidi : MonoBehaviour
                     {
                         if (i != PlayerPrefs.GetInt("den2"))
                         {
-                            string aa5 = string.Empty;
+                            string defendName = string.Empty;
                             if (i == 0)
                             {
                                 if (PlayerPrefs.GetInt("language") == 0)
@@ -1101,58 +1101,58 @@ public class peidi : MonoBehaviour
                                     // These defend labels are fixed per index and do not come from
                                     // juming. Index 0 must be the centre point, 1 north, 2 south,
                                     // 3 east, 4 west.
-                                    aa5 = "中心据点。";
+                                    defendName = "中心据点。";
                                 }
                                 else if (PlayerPrefs.GetInt("language") == 1)
                                 {
-                                    aa5 = "middle place.";
+                                    defendName = "middle place.";
                                 }
                             }
                             else if (i == 1)
                             {
                                 if (PlayerPrefs.GetInt("language") == 0)
                                 {
-                                    aa5 = "北方据点。";
+                                    defendName = "北方据点。";
                                 }
                                 else if (PlayerPrefs.GetInt("language") == 1)
                                 {
-                                    aa5 = "north place.";
+                                    defendName = "north place.";
                                 }
                             }
                             else if (i == 2)
                             {
                                 if (PlayerPrefs.GetInt("language") == 0)
                                 {
-                                    aa5 = "南方据点。";
+                                    defendName = "南方据点。";
                                 }
                                 else if (PlayerPrefs.GetInt("language") == 1)
                                 {
-                                    aa5 = "south place.";
+                                    defendName = "south place.";
                                 }
                             }
                             else if (i == 3)
                             {
                                 if (PlayerPrefs.GetInt("language") == 0)
                                 {
-                                    aa5 = "东方据点。";
+                                    defendName = "东方据点。";
                                 }
                                 else if (PlayerPrefs.GetInt("language") == 1)
                                 {
-                                    aa5 = "east place.";
+                                    defendName = "east place.";
                                 }
                             }
                             else if (i == 4)
                             {
                                 if (PlayerPrefs.GetInt("language") == 0)
                                 {
-                                    aa5 = "西方据点。";
+                                    defendName = "西方据点。";
                                 }
                                 else if (PlayerPrefs.GetInt("language") == 1)
                                 {
-                                    aa5 = "west place.";
+                                    defendName = "west place.";
                                 }
                             }
-                            PlayerPrefs.SetString("den", aa5);
+                            PlayerPrefs.SetString("den", defendName);
                             PlayerPrefs.SetString("dend", judian[i].name);
                             PlayerPrefs.SetInt("den2", i);
                             break;
@@ -1165,63 +1165,63 @@ public class peidi : MonoBehaviour
                     {
                         if (i > PlayerPrefs.GetInt("den2"))
                         {
-                            string aa5 = string.Empty;
+                            string defendName = string.Empty;
                             if (i == 0)
                             {
                                 if (PlayerPrefs.GetInt("language") == 0)
                                 {
-                                    aa5 = "中心据点。";
+                                    defendName = "中心据点。";
                                 }
                                 else if (PlayerPrefs.GetInt("language") == 1)
                                 {
-                                    aa5 = "middle place.";
+                                    defendName = "middle place.";
                                 }
                             }
                             else if (i == 1)
                             {
                                 if (PlayerPrefs.GetInt("language") == 0)
                                 {
-                                    aa5 = "北方据点。";
+                                    defendName = "北方据点。";
                                 }
                                 else if (PlayerPrefs.GetInt("language") == 1)
                                 {
-                                    aa5 = "north place.";
+                                    defendName = "north place.";
                                 }
                             }
                             else if (i == 2)
                             {
                                 if (PlayerPrefs.GetInt("language") == 0)
                                 {
-                                    aa5 = "南方据点。";
+                                    defendName = "南方据点。";
                                 }
                                 else if (PlayerPrefs.GetInt("language") == 1)
                                 {
-                                    aa5 = "south place.";
+                                    defendName = "south place.";
                                 }
                             }
                             else if (i == 3)
                             {
                                 if (PlayerPrefs.GetInt("language") == 0)
                                 {
-                                    aa5 = "东方据点。";
+                                    defendName = "东方据点。";
                                 }
                                 else if (PlayerPrefs.GetInt("language") == 1)
                                 {
-                                    aa5 = "east place.";
+                                    defendName = "east place.";
                                 }
                             }
                             else if (i == 4)
                             {
                                 if (PlayerPrefs.GetInt("language") == 0)
                                 {
-                                    aa5 = "西方据点。";
+                                    defendName = "西方据点。";
                                 }
                                 else if (PlayerPrefs.GetInt("language") == 1)
                                 {
-                                    aa5 = "west place.";
+                                    defendName = "west place.";
                                 }
                             }
-                            PlayerPrefs.SetString("den", aa5);
+                            PlayerPrefs.SetString("den", defendName);
                             PlayerPrefs.SetString("dend", judian[i].name);
                             PlayerPrefs.SetInt("den2", i);
                             break;
@@ -1435,7 +1435,7 @@ public class peidi : MonoBehaviour
                     if (diqian[ii] != null)
                     {
                         // dongxi[0] holds the Tank and TankAI, and dongxi[1] is the camera target.
-                        // cao on qianjin marks the unit as player-driven until release.
+                        // ManualControl on qianjin marks the unit as player-driven until release.
                         diqian[ii].GetComponent<qianjin>().dongxi[0].GetComponent<TankAI>().enabled = false;
                         diqian[ii].GetComponent<qianjin>().ManualControl = true;
                         kanqian.GetComponent<TankController>().TargetTank = diqian[ii].GetComponent<qianjin>().dongxi[0].GetComponent<Tank>();

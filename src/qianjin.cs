@@ -115,13 +115,13 @@ public class qianjin : MonoBehaviour
             {
                 if (zhuan)
                 {
-                    Quaternion lookOnlook = Quaternion.LookRotation(mubiao.position - transform.position);
+                    Quaternion lookRotation = Quaternion.LookRotation(mubiao.position - transform.position);
                     // Keep pitch and roll, take only the target's yaw, so the turn stays level.
-                    lookOnlook.eulerAngles = new Vector3(transform.eulerAngles.x, lookOnlook.eulerAngles.y, transform.eulerAngles.z);
+                    lookRotation.eulerAngles = new Vector3(transform.eulerAngles.x, lookRotation.eulerAngles.y, transform.eulerAngles.z);
                     
                     // t = 0.2 × deltaTime: at 60 fps about 0.33% of the remaining angle is closed
                     // per frame.
-                    transform.rotation = Quaternion.Lerp(transform.rotation, lookOnlook, 0.2f*Time.deltaTime);
+                    transform.rotation = Quaternion.Lerp(transform.rotation, lookRotation, 0.2f*Time.deltaTime);
                     if (jiance)
                     {
                         // Turns for 5 seconds once per target, then zhuan goes false and the chase

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Survives scene loads; aa tracks the pending music: 0 menu in CAI, 1 battle elsewhere, 2 ending
-/// in END.
+/// Survives scene loads; musicStage tracks the pending music: 0 menu in CAI, 1 battle elsewhere,
+/// 2 ending in END.
 /// </summary>
 public class sound : MonoBehaviour {
     public AudioClip[] ksounds;
@@ -10,7 +10,7 @@ public class sound : MonoBehaviour {
     public AudioClip[] shenfu;
     bool fanging;
     bool fanging1;
-    int aa;
+    int musicStage;
     string yuan=string.Empty;
 	// Use this for initialization
 	void Start () {
@@ -21,28 +21,26 @@ public class sound : MonoBehaviour {
             PlayerPrefs.SetFloat("bei", 0.5f);
             PlayerPrefs.SetFloat("youxi",0.5f);
         }
-        yuan = (Application.loadedLevelName).ToString();
+        yuan = Application.loadedLevelName;
     }
 	
 	// Update is called once per frame
 	void Update () {
-        if (aa==0&&Application.loadedLevelName=="CAI")
+        if (musicStage==0&&Application.loadedLevelName=="CAI")
         {
             // Each clip array must be non-empty, since Random.Range(0, 0) gives 0.
-            int am = Random.Range(0, ksounds.Length);
-            GetComponent<AudioSource>().clip = ksounds[am];
+            GetComponent<AudioSource>().clip = ksounds[Random.Range(0, ksounds.Length)];
            
             GetComponent<AudioSource>().Play();
-            aa = 1;
+            musicStage = 1;
         }
-        else if (aa==1&&Application.loadedLevelName!="CAI"&&Application.loadedLevelName!="END")
+        else if (musicStage==1&&Application.loadedLevelName!="CAI"&&Application.loadedLevelName!="END")
         {
-            int am = Random.Range(0, bsounds.Length);
-            GetComponent<AudioSource>().clip = bsounds[am];
+            GetComponent<AudioSource>().clip = bsounds[Random.Range(0, bsounds.Length)];
             GetComponent<AudioSource>().Play();
-            aa = 2;
+            musicStage = 2;
         }
-        else if (aa==2&&Application.loadedLevelName=="END")
+        else if (musicStage==2&&Application.loadedLevelName=="END")
         {
             // Either language's win text plays shenfu[0]; anything else plays the loss sting.
             if (PlayerPrefs.GetString("jieju")=="胜利"|| PlayerPrefs.GetString("jieju") == "Win")
@@ -55,29 +53,28 @@ public class sound : MonoBehaviour {
                 GetComponent<AudioSource>().PlayOneShot(shenfu[1]);
             }
 
-                int am = Random.Range(0, ksounds.Length);
-            GetComponent<AudioSource>().clip = ksounds[am];
+                GetComponent<AudioSource>().clip = ksounds[Random.Range(0, ksounds.Length)];
             GetComponent<AudioSource>().Play();
-            aa = 0;
+            musicStage = 0;
         }
         else if(yuan!= Application.loadedLevelName)
         {
-            // Realign aa when the scene changes so its music starts next frame.
+            // Realign musicStage when the scene changes so its music starts next frame.
             if (Application.loadedLevelName == "CAI")
             {
-                aa = 0;
+                musicStage = 0;
             }
             else if (Application.loadedLevelName != "CAI" && Application.loadedLevelName != "END")
             {
-                aa = 1;
+                musicStage = 1;
             }
             else if (Application.loadedLevelName == "END")
             {
-                aa = 2;
+                musicStage = 2;
             }
         }
         // yuan follows the scene every frame, so the realign runs only in a scene's first frame
         // when no music started there; otherwise the music and the sting would play twice.
-        yuan = (Application.loadedLevelName).ToString();
+        yuan = Application.loadedLevelName;
 	}
 }

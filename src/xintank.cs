@@ -53,8 +53,7 @@ public class xintank : MonoBehaviour {
 		if(death)yield	break;
 		if(paozhong==1){
 			// Picks weapon index 0 to 8.
-			int	tu=Random.Range(0,9);
-			GetComponent<SolvoVik.WeaponController>().LaunchWeapon(tu);		//武器系统
+			GetComponent<SolvoVik.WeaponController>().LaunchWeapon(Random.Range(0,9));		//武器系统
 		}
 		else if(paozhong==2){
 			GetComponent<SolvoVik.WeaponController>().LaunchWeapon(0);		//武器系统
@@ -101,14 +100,14 @@ public class xintank : MonoBehaviour {
 		}
 		
 		death=true;
-		GameObject	fj=Instantiate(exploio[0],transform.position,	transform.rotation) as	GameObject;	//爆炸特效
+		GameObject	fj=Instantiate(exploio[0],transform.position,	transform.rotation);	//爆炸特效
 		fj.SetActive(true);
 		Destroy(fj,3f);		//摧毁
 		Destroy(gameObject);
 	}
 	
-	IEnumerator	shanhai(float	a){
-		yield	return	new	WaitForSeconds(a);
+	IEnumerator	shanhai(float	delay){
+		yield	return	new	WaitForSeconds(delay);
 		// Integer Random.Range excludes the maximum, so each hit removes 5 to 9 life.
 		GameObject.Find("xue").GetComponent<geise>().life-=Random.Range(5,10);
 	}
@@ -179,8 +178,7 @@ public class xintank : MonoBehaviour {
 				
 				// Once anchored, ships also launch a random weapon every frame alongside the 4 s
 				// loop.
-				int	tu=Random.Range(0,9);
-				GetComponent<SolvoVik.WeaponController>().LaunchWeapon(tu);		//武器系统
+				GetComponent<SolvoVik.WeaponController>().LaunchWeapon(Random.Range(0,9));		//武器系统
 			}
 		}else if(paozhong==2){
 			if(Vector3.Distance(transform.position, waypoints[1])>juli){

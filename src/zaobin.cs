@@ -43,11 +43,11 @@ public class zaobin : MonoBehaviour
 			//生成方向
 			int renw = Random.Range(0, zaodian.Length);
 			//生成位置
-			Vector3 Trigger = DetectGround(zaodian[renw].position + new Vector3(
+			Vector3 spawnPos = DetectGround(zaodian[renw].position + new Vector3(
 				Random.Range(-(int)zaodian[renw].localScale.x / 2, (int)zaodian[renw].localScale.x / 2),
 			0, Random.Range((int)-zaodian[renw].localScale.z / 2, (int)zaodian[renw].localScale.z / 2)
 				));
-			GameObject sh = GameObject.Instantiate(shibin[UnitTypeIndex], Trigger, zaodian[renw].rotation);
+			GameObject sh = GameObject.Instantiate(shibin[UnitTypeIndex], spawnPos, zaodian[renw].rotation);
 			sh.SetActive(true);
 			//同步怪物数
 			sh.GetComponent<luanjunkong>().guishu = guishu;
@@ -80,23 +80,23 @@ public class zaobin : MonoBehaviour
 	}
 
 	//协程延迟生成
-	IEnumerator zaobinba(float sss, int ac)
+	IEnumerator zaobinba(float delay, int count)
 	{
-		yield return new WaitForSeconds(sss);
+		yield return new WaitForSeconds(delay);
 
-		// ac is the gap left by the last round. At 0 no soldiers spawn, but the chain still
+		// count is the gap left by the last round. At 0 no soldiers spawn, but the chain still
 		// schedules the next round.
-		for (int i = 0; i < ac; i++)
+		for (int i = 0; i < count; i++)
 		{
 			//到达上限停止  
 			if (AliveCount < shangxian)
 			{
 				int renw = Random.Range(0, zaodian.Length);
-				Vector3 Trigger1 = DetectGround(zaodian[renw].position + new Vector3(
+				Vector3 spawnPos = DetectGround(zaodian[renw].position + new Vector3(
 				Random.Range(-(int)zaodian[renw].localScale.x / 2, (int)zaodian[renw].localScale.x / 2),
 			0, Random.Range((int)-zaodian[renw].localScale.z / 2, (int)zaodian[renw].localScale.z / 2)
 					));
-				GameObject sm = GameObject.Instantiate(shibin[UnitTypeIndex], Trigger1, zaodian[renw].rotation);
+				GameObject sm = GameObject.Instantiate(shibin[UnitTypeIndex], spawnPos, zaodian[renw].rotation);
 				sm.SetActive(true);
 				sm.GetComponent<luanjunkong>().guishu = guishu;
 				AliveCount++;
