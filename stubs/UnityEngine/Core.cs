@@ -240,7 +240,7 @@ namespace UnityEngine
         {
             if (to.destroyed || !to.activeInHierarchy) return;
             Collider col = other.GetComponent<Collider>();
-            object arg = trigger ? (object)col : new Collision(other, col);
+            object arg = trigger ? col : new Collision(other, col);
             foreach (MonoBehaviour b in to.GetComponents<MonoBehaviour>())
                 if (b.enabled) Engine.Send(b, trigger ? "OnTriggerEnter" : "OnCollisionEnter", arg);
         }

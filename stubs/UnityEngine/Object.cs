@@ -247,11 +247,11 @@ namespace UnityEngine
                 position = pos;
                 rotation = rot;
                 Vector3 ps = p == null ? Vector3.one : p.lossyScale;
-                localScale = new Vector3(scale.x / Nz(ps.x), scale.y / Nz(ps.y), scale.z / Nz(ps.z));
+                localScale = new Vector3(scale.x / NonZero(ps.x), scale.y / NonZero(ps.y), scale.z / NonZero(ps.z));
             }
             Engine.ParentChanged(this, before);
         }
-        static float Nz(float f) => Math.Abs(f) < 1e-9f ? 1 : f;
+        static float NonZero(float f) => Math.Abs(f) < 1e-9f ? 1 : f;
 
         public Matrix4x4 localToWorldMatrix
         {
