@@ -549,35 +549,9 @@ public class baseManager : MonoBehaviour
 		if (totalSelectedUnit > 0)
 		{
 			print ("troops created");
-			GameObject troop = Instantiate(troops, transform.position, Quaternion.Euler(new Vector3(0f, 0f, 0f)));
 			// The target and source come from the touch manager's static picks, not from this
 			// base.
-			troop.GetComponent<troopMover>().destination = globalTouchManager.objectTapped.transform;
-			troop.GetComponent<troopMover>().startPoint = globalTouchManager.selectedBase.transform;
-			troop.GetComponent<troopMover>().troopAlliance = troopMover.troopSide.player;
-			troop.GetComponent<troopMover>().troopPower = totalSelectedUnit;
-
-			switch (baseAppliance)
-			{
-				case baseType.ground:
-
-					troop.name = "PlayerGroundTroop_" + Random.Range(1, 10001).ToString();
-					// Only ground troops follow a path. Aerial troops get no pathToFollow and move
-					// at twice the speed.
-					troop.GetComponent<troopMover>().pathToFollow = getPath(globalTouchManager.objectTapped, globalTouchManager.selectedBase);
-					troop.GetComponent<troopMover>().speed = 1f;
-					troop.GetComponent<troopMover>().troopAppliance = troopMover.troopType.ground;
-
-				break;
-
-				case baseType.aerial:
-					
-					troop.name = "PlayerAerialTroop_" + Random.Range(1, 10001).ToString();
-					troop.GetComponent<troopMover>().speed = 2f;
-					troop.GetComponent<troopMover>().troopAppliance = troopMover.troopType.aerial;
-
-				break;
-			}
+			createTroop(globalTouchManager.objectTapped, globalTouchManager.selectedBase, totalSelectedUnit, troopMover.troopSide.player, "Player");
 
 			// Sending the whole garrison gives a short good-retreat bonus that lasts
 			// goodRetreatTimer seconds.
@@ -592,6 +566,41 @@ public class baseManager : MonoBehaviour
 		else
 		{
 			print("there is no troop in the base. please wait a little ;)");
+		}
+	}
+
+	/// <summary>
+	/// Creates a troop of _power units of this base's kind, sent from _start at _target for _side;
+	/// its name begins with _sideName. The caller takes the units out of the base.
+	/// </summary>
+	public void createTroop(GameObject _target, GameObject _start, int _power, troopMover.troopSide _side, string _sideName)
+	{
+		GameObject troop = Instantiate(troops, transform.position, Quaternion.Euler(new Vector3(0f, 0f, 0f)));
+		troop.GetComponent<troopMover>().destination = _target.transform;
+		troop.GetComponent<troopMover>().startPoint = _start.transform;
+		troop.GetComponent<troopMover>().troopAlliance = _side;
+		troop.GetComponent<troopMover>().troopPower = _power;
+
+		switch (baseAppliance)
+		{
+			case baseType.ground:
+
+				troop.name = _sideName + "GroundTroop_" + Random.Range(1, 10001).ToString();
+				// Only ground troops follow a path. Aerial troops get no pathToFollow and move
+				// at twice the speed.
+				troop.GetComponent<troopMover>().pathToFollow = getPath(_target, _start);
+				troop.GetComponent<troopMover>().speed = 1f;
+				troop.GetComponent<troopMover>().troopAppliance = troopMover.troopType.ground;
+
+			break;
+
+			case baseType.aerial:
+				
+				troop.name = _sideName + "AerialTroop_" + Random.Range(1, 10001).ToString();
+				troop.GetComponent<troopMover>().speed = 2f;
+				troop.GetComponent<troopMover>().troopAppliance = troopMover.troopType.aerial;
+
+			break;
 		}
 	}
 

@@ -5,8 +5,8 @@ using System.Collections.Generic;
 /// <summary>
 /// The enemy side of a battle: one wave every waveDelay seconds until numberOfWaves waves are out.
 /// In a wave each enemy and outlander base with more than one unit sends half of them at a base in
-/// its reach that is not of its own side, launched as baseManager.manageTroops launches the
-/// player's troops.
+/// its reach that is not of its own side, launched by baseManager.createTroop as the
+/// player's troops are.
 /// </summary>
 public class enemyMastermind : MonoBehaviour
 {
@@ -87,41 +87,14 @@ public class enemyMastermind : MonoBehaviour
 	void launchTroop(baseManager _sender, GameObject _target)
 	{
 		int _power = _sender.baseCurrentPopulation / 2;
-		string _side = "Enemy";
-
-		GameObject troop = Instantiate(_sender.troops, _sender.transform.position, Quaternion.Euler(new Vector3(0f, 0f, 0f)));
-		troop.GetComponent<troopMover>().destination = _target.transform;
-		troop.GetComponent<troopMover>().startPoint = _sender.transform;
-		troop.GetComponent<troopMover>().troopPower = _power;
 
 		if (_sender.baseAlliance == baseManager.baseSide.enemy)
 		{
-			troop.GetComponent<troopMover>().troopAlliance = troopMover.troopSide.enemy;
+			_sender.createTroop(_target, _sender.gameObject, _power, troopMover.troopSide.enemy, "Enemy");
 		}
 		else
 		{
-			troop.GetComponent<troopMover>().troopAlliance = troopMover.troopSide.outlander;
-			_side = "Outlander";
-		}
-
-		switch (_sender.baseAppliance)
-		{
-			case baseManager.baseType.ground:
-
-				troop.name = _side + "GroundTroop_" + Random.Range(1, 10001).ToString();
-				troop.GetComponent<troopMover>().pathToFollow = _sender.getPath(_target, _sender.gameObject);
-				troop.GetComponent<troopMover>().speed = 1f;
-				troop.GetComponent<troopMover>().troopAppliance = troopMover.troopType.ground;
-
-			break;
-
-			case baseManager.baseType.aerial:
-
-				troop.name = _side + "AerialTroop_" + Random.Range(1, 10001).ToString();
-				troop.GetComponent<troopMover>().speed = 2f;
-				troop.GetComponent<troopMover>().troopAppliance = troopMover.troopType.aerial;
-
-			break;
+			_sender.createTroop(_target, _sender.gameObject, _power, troopMover.troopSide.outlander, "Outlander");
 		}
 
 		_sender.baseCurrentPopulation -= _power;
